@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class Rifle : WeaponBase
+{
+    protected override void ShootProcess(RootCharacterController Shooter)
+    {
+        base.ShootProcess(Shooter);
+        // With shotSpeed 4 the pause timer becomes 0.25 s before the next shot.
+        float stopper = 1 / weaponAbilities.shotSpeed;
+        lastActionPauseDecrementTimer = stopper;
+        lastFireTime = Time.time;
+        ShootRay(Shooter);
+        AmmoDecrement();
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class Timer
+{
+    float timeToFinish;
+
+    public Timer(float _time)
+    {
+        timeToFinish = Time.time + _time;
+    }
+
+    public bool IsFinished()
+    {
+        if (Time.time > timeToFinish)
+        {
+            return true;
+        }
+        return false;
+    }
+
+    public float GetCurrentduration()
+    {
+        return timeToFinish - Time.time;
+    }
+}
