@@ -401,7 +401,7 @@ public class AIMissionManager
 
             //choose only alive
             if (MainInGameLogic.GetInstance().mainvariables.destroyableObjects[otherObject].GetCurrentCharacterState()
-               != CharacterState.alive)
+               != CharacterStates.Alive)
             {
                 continue;
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Debug = Service.Debug;
 
 /// <summary>
 /// Character component shared by the hero, allies and enemies: owns health, the weapon set and

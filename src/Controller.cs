@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
+using Debug = Service.Debug;
 
 /// <summary>
 /// Base for on-screen touch controls. A press stores the pointer; with continiousPress the action

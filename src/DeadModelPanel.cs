@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using Debug = Service.Debug;
 
 public class DeadModelPanel : MonoBehaviour
 {

@@ -35,7 +35,7 @@ public class HideController : Controller
 		// state alone.
 		try
 		{
-			enabledState = MainController.instance.GetPlayerController().possibleHiding == RootCharacterController.PossibleHiding.Enabled && _state;		//player could hide
+			enabledState = MainController.instance.GetPlayerController().possibleHiding != HidingPlaceType.none && _state;		//player could hide
 		}
 		catch
 		{//ко огда еще не заспавнился игрок

@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using Service;
+using Debug = Service.Debug;
 
 public class InGameMenuElementsLogic : MonoBehaviour {
 	/// <summary>

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Xml.Serialization;
 using System;
+using Debug = Service.Debug;
 
 /// <summary>
 /// In-level copy of money, gang and weapon state, written back to GameData only through

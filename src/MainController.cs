@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using Debug = Service.Debug;
 
 /// <summary>
 /// Hub between the on-screen controls and the player: routes each input to the player script and
@@ -239,7 +240,7 @@ public class MainController : MonoBehaviour
 	/// <summary>
 	/// Включатель\выключатель элемента управления по имени
 	/// </summary>
-	public int SetControlActive(string _controlName, bool _state, bool DebugState = true)
+	public int SetControlActive(string _controlName, bool _state, bool outgame = true)
 	{
 		// Returns 1 on success and 0 when the control is missing or SetEnabled throws.
 		int result = 0;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Service;
+using Debug = Service.Debug;
 
 public class MainInGameLogic : MonoBehaviour {
 	public enum WhatToDoAchievement

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using Service;
 using AppodealAds.Unity.Api;
 using AppodealAds.Unity.Common;
+using Debug = Service.Debug;
 
 public class MainMenuPresenter : MonoBehaviour, IRewardedVideoAdListener, IMainMenuPresenter {
     private bool canBack = true;

@@ -1,6 +1,7 @@
 using Service;
 using UnityEngine;
 using UnityEngine.UI;
+using Debug = Service.Debug;
 
 public class MainMenuView : MonoBehaviour, IMainMenuView {
     public IMainMenuPresenter presenter;

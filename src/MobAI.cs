@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using Debug = Service.Debug;
 
 [RequireComponent(typeof(RootCharacterController))]
 [RequireComponent(typeof(CharacterMain))]
@@ -177,7 +178,7 @@ public class MobAI : MonoBehaviour
         // stays current even while the character is not allowed to fire.
         visibilityChecker.ThrowRay(aimTarget);
 
-        if (characterMain.currentWeapon.GetWeaponState() != WeaponState.Ready)
+        if (characterMain.currentWeapon.GetWeaponState() != Weapon.State.Normal)
         {
             return;
         }

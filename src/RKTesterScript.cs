@@ -1,4 +1,5 @@
 using UnityEngine;
+using Debug = Service.Debug;
 
 class TesterAction
 {

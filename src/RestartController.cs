@@ -3,6 +3,7 @@ using UnityEngine.EventSystems;
 using System.Collections;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
+using Debug = Service.Debug;
 
 public class RestartController : Controller
 {

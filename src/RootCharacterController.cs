@@ -3,6 +3,7 @@ using System.Collections;
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using Debug = Service.Debug;
 
 [RequireComponent(typeof(CharacterMain))]
 public class RootCharacterController : MonoBehaviour {

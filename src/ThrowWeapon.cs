@@ -1,4 +1,5 @@
 using UnityEngine;
+using State = Weapon.State;
 
 public class ThrowWeapon : WeaponBase {
     GameObject throwObject;

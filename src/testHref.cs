@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI.Extensions;
+using Debug = Service.Debug;
 
 public class testHref : MonoBehaviour
 {

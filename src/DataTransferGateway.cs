@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Translates weapon names between the menu (GameData keys) and the mission (prefabs, abilities
+/// XML).
+/// </summary>
+public static class DataTransferGateway {
+
+	public enum TransferDirection
+	{
+		MenuToGame,
+		GameToMenu
+	}
+
+	static Dictionary<string, string> menuToGame = new Dictionary<string, string> () {
+		{"pistol", "gun"},
+		{"silencer", "silencer"},
+		{"tes9", "tes9"},
+		{"uzi", "uzi"},
+		{"m16", "m16"},
+		{"ak47", "ak47"},
+		{"rifle", "rifle"},
+		{"shotgun", "shotgun"},
+		{"grenade", "throwweapon"},
+		{"rocket", "rocketlauncher"}
+	};
+
+	static Dictionary<string, string> gameToMenu = new Dictionary<string, string> () {
+		{"gun", "pistol"},
+		{"silencer", "silencer"},
+		{"tes9", "tes9"},
+		{"uzi", "uzi"},
+		{"m16", "m16"},
+		{"ak47", "ak47"},
+		{"rifle", "rifle"},
+		{"shotgun", "shotgun"},
+		{"throwweapon", "grenade"},
+		{"rocketlauncher", "rocket"}
+	};
+
+	// In-game names may come from Weapon.weaponTypes.ToString() ("shotGun"), so they are matched
+	// in lower case.
+	public static string WeaponNameTransfer(string _name, TransferDirection _direction){
+		if (_direction == TransferDirection.MenuToGame)
+			return menuToGame [_name];
+		return gameToMenu [_name.ToLower ()];
+	}
+}

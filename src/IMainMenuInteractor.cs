@@ -1,0 +1,5 @@
+public interface IMainMenuInteractor {
+    void Initialize(IMainMenuPresenter presenter);
+    GameData loadData();
+    void saveData(GameData data);
+}
