@@ -109,7 +109,7 @@ public static class Commands
 
     /// <summary>
     /// The object's line, then each child's, indented: active state and what its Text, Image,
-    /// Slider, Dropdown, Button and Animator hold.
+    /// Slider, Dropdown, Button, Animator and Camera hold; the object's own world pose.
     /// </summary>
     static void Show(Transform t, int depth, TextWriter output)
     {
@@ -127,6 +127,9 @@ public static class Commands
         if (button != null && !button.interactable) parts.Add("not interactable");
         Animator animator = go.GetComponent<Animator>();
         if (animator != null && animator.playedState != null) parts.Add("state=" + animator.playedState);
+        if (depth == 0 && !(t is RectTransform)) parts.Add("position=" + t.position + " rotation=" + t.eulerAngles);
+        Camera camera = go.GetComponent<Camera>();
+        if (camera != null) parts.Add("fieldOfView=" + camera.fieldOfView.ToString(CultureInfo.InvariantCulture));
         output.WriteLine(string.Join(" ", parts));
         for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), depth + 1, output);
     }

@@ -11,7 +11,7 @@ public enum TimeType
 public static class Extensions
 {
     /// <summary>
-    /// Depth-first search below parent for a child with that name; null when there is none.
+    /// Depth-first search below parent for a child with that name, case ignored; null when there is none.
     /// Inactive children and their branches are skipped when includeInactive is false.
     /// </summary>
     public static Transform SearchHierarchyForChild(this Transform parent, string name, bool includeInactive = true)
@@ -21,7 +21,7 @@ public static class Extensions
             Transform child = parent.GetChild(i);
             if (!includeInactive && !child.gameObject.activeSelf)
                 continue;
-            if (child.name == name)
+            if (string.Equals(child.name, name, StringComparison.OrdinalIgnoreCase))
                 return child;
             Transform found = child.SearchHierarchyForChild(name, includeInactive);
             if (found != null)

@@ -83,7 +83,7 @@ public class MainController : MonoBehaviour
 				}
 			case ControllerType.ChangeWeapon:
 				{
-					playerControllerScript.CycleChangeWeapon();
+					playerControllerScript.CycleChangeWeapon(GetControllerByType(ControllerType.ReloadWeapon).GetComponent<ReloadController>().DisplayRounds);
 					break;
 				}
 			case ControllerType.Aim:

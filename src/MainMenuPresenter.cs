@@ -305,6 +305,7 @@ public class MainMenuPresenter : MonoBehaviour, IRewardedVideoAdListener, IMainM
                 gameData.changeHardMoneyValue(-currencyRecieveAmountHard4);
             }
         }
+        curencyBuyFinished();
         backPressed();
     }
 
@@ -328,6 +329,10 @@ public class MainMenuPresenter : MonoBehaviour, IRewardedVideoAdListener, IMainM
 
     public void startGame() {
         int gameLevel  = gameData.getLevelIndex();
+        if (tutorialView.isTutorial) {
+            gameData.menuTutorialCompleted = true;
+            saveCurrentData();
+        }
 
         this.menuState = MenuState.Loading;
         stateChanged();

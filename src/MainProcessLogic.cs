@@ -44,6 +44,8 @@ public class MainProcessLogic : MonoBehaviour {
 
 	void OnSceneLoaded (Scene _scene, LoadSceneMode _mode) {
 		mainIngameLogicInstance = FindObjectOfType<MainInGameLogic> ();
+		if (mainIngameLogicInstance != null)
+			StartCoroutine (StartMission ());
 
 		if (_scene.name == "loadingscene") {
 			if (postBox.loadingSceneScenario != null) {
@@ -53,6 +55,15 @@ public class MainProcessLogic : MonoBehaviour {
 			}
 			SceneManager.LoadSceneAsync (postBox.sceneToLoad);
 		}
+	}
+
+	// Spawns the hero once the mission is initialized; its anchors exist after its Start.
+	IEnumerator StartMission () {
+		while (!mainIngameLogicInstance.Initialized)
+			yield return null;
+		GameObject hero = GetPlayer (true);
+		yield return null;
+		MainController.instance.GetPlayerContollerHandlerAndSetupTheCamera (hero);
 	}
 
 	/// <summary>

@@ -55,7 +55,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Selectable
+    public class Slider : Selectable, IPointerDownHandler, IDragHandler
     {
         [System.Serializable]
         public class SliderEvent : UnityEvent<float> { }
@@ -96,6 +96,18 @@ namespace UnityEngine.UI
         {
             get { return minValue == maxValue ? 0f : Mathf.Clamp01((value - minValue) / (maxValue - minValue)); }
             set { this.value = Mathf.Lerp(minValue, maxValue, value); }
+        }
+
+        // A touch or drag moves the value to the touched point along the slider's rect, min at its left edge.
+        public virtual void OnPointerDown(PointerEventData eventData) { UpdateDrag(eventData); }
+        public virtual void OnDrag(PointerEventData eventData) { UpdateDrag(eventData); }
+
+        void UpdateDrag(PointerEventData eventData)
+        {
+            RectTransform rect = transform as RectTransform;
+            if (!IsActive() || !IsInteractable() || rect == null)
+                return;
+            normalizedValue = (rect.InverseTransformPoint(eventData.position).x - rect.rect.x) / rect.rect.width;
         }
 
         protected virtual void Set(float input, bool sendCallback = true)

@@ -90,16 +90,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-
-        // The first enabled camera tagged "MainCamera", else the first enabled camera.
-        public static Camera main
-        {
-            get
-            {
-                Camera[] cameras = Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
-                return cameras.FirstOrDefault(c => c.gameObject.tag == "MainCamera") ?? cameras.FirstOrDefault();
-            }
-        }
     }
 
     public class Renderer : Component { }
