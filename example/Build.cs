@@ -13,5 +13,7 @@ public static class Build
         EngineHost.RegisterScene(2, "1st", MissionScene.Build);
         for (int level = 2; level <= 8; level++) EngineHost.RegisterScene(level + 1, "Level_" + level, MissionScene.Build);
         Prefabs.Register();
+        CombatContent.Register();
+        Panels.Register();
     }
 }

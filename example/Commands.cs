@@ -109,7 +109,8 @@ public static class Commands
 
     /// <summary>
     /// The object's line, then each child's, indented: active state and what its Text, Image,
-    /// Slider, Dropdown, Button, Animator and Camera hold; the object's own world pose.
+    /// Slider, Dropdown, Button, Animator and Camera hold; the object's own world pose; a
+    /// character's health and state; the mission's money, progress, loot lying and achievements.
     /// </summary>
     static void Show(Transform t, int depth, TextWriter output)
     {
@@ -119,6 +120,7 @@ public static class Commands
         if (text != null) parts.Add("text=\"" + text.text.Replace("\n", "\\n") + "\"");
         Image image = go.GetComponent<Image>();
         if (image != null && image.sprite != null) parts.Add("sprite=" + image.sprite.name);
+        if (image != null && !image.enabled) parts.Add("image off");
         Slider slider = go.GetComponent<Slider>();
         if (slider != null) parts.Add("value=" + slider.value.ToString(CultureInfo.InvariantCulture));
         Dropdown dropdown = go.GetComponent<Dropdown>();
@@ -128,6 +130,13 @@ public static class Commands
         Animator animator = go.GetComponent<Animator>();
         if (animator != null && animator.playedState != null) parts.Add("state=" + animator.playedState);
         if (depth == 0 && !(t is RectTransform)) parts.Add("position=" + t.position + " rotation=" + t.eulerAngles);
+        CharacterMain character = go.GetComponent<CharacterMain>();
+        if (character != null && character.amIInitialized) parts.Add("health=" + character.characterHealth + " " + character.GetCurrentCharacterState());
+        MainInGameLogic logic = go.GetComponent<MainInGameLogic>();
+        if (logic != null && logic.Initialized)
+            parts.Add("money=" + logic.cachedGameData.softMoneyAmount + " progress=" + logic.mainvariables.progressPercent + "% loot=" + logic.lootManager.lootItems.Count + " done: "
+                + string.Join(",", Enum.GetValues(typeof(MainInGameLogic.WhatToDoAchievement)).Cast<MainInGameLogic.WhatToDoAchievement>()
+                    .Where(a => logic.mainAchievements.GetcurrentAchievementValue(a) > 0).Select(a => a + "=" + logic.mainAchievements.GetcurrentAchievementValue(a))));
         Camera camera = go.GetComponent<Camera>();
         if (camera != null) parts.Add("fieldOfView=" + camera.fieldOfView.ToString(CultureInfo.InvariantCulture));
         output.WriteLine(string.Join(" ", parts));

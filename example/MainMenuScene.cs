@@ -124,6 +124,7 @@ public static class MainMenuScene
         tutorial.briefingTutorialPanel = Button(tutorial.transform, "briefingTutorialPanel", tutorial.tutorialClicked).gameObject;
         Wire.Fill(tutorial);
         for (int i = 0; i < tutorial.transform.childCount; i++) tutorial.transform.GetChild(i).gameObject.SetActive(false);
+        Extras.Menu();
     }
 
     static MarketView BuildMarket(MainMenuView view, Transform t)

@@ -56,6 +56,9 @@ public static class MissionScene
         BoxCollider floor = new GameObject("Floor").AddComponent<BoxCollider>();
         floor.center = new Vector3(0, -0.5f, 0);
         floor.size = new Vector3(200, 1, 200);
+        CombatContent.Build();
+        Extras.Mission();
+        Panels.Build(canvas);
     }
 
     /// <summary>

@@ -36,26 +36,37 @@ public static class Prefabs
         PlayerCharacterController controller = hero.AddComponent<PlayerCharacterController>();
         controller.rotateSpeed = 180f;
         controller.moveSpeed = new Vector2(3f, 3f);
-        hero.AddComponent<AnimationController>();
-        hero.AddComponent<Animator>();
-        hero.AddComponent<Rigidbody>();
-        hero.AddComponent<AudioSource>();
-        CapsuleCollider capsule = hero.AddComponent<CapsuleCollider>();
+        Body(hero);
+        Child("NormalCameraPosition", hero.transform.Find("DirectionAnchor"), new Vector3(0.5f, 0.6f, -2.5f)).localRotation = Quaternion.Euler(10f, 0, 0);
+        return hero;
+    }
+
+    /// <summary>
+    /// What the hero and the other characters share: animation, body, capsule (not hit by rays:
+    /// shots and sight meet the body-part colliders), the aim anchor, the hand that holds the
+    /// weapon, the floating health bar and the head and body hit colliders.
+    /// </summary>
+    public static void Body(GameObject go)
+    {
+        go.AddComponent<AnimationController>();
+        go.AddComponent<Animator>();
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<AudioSource>();
+        go.layer = 2;
+        CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();
         capsule.center = new Vector3(0, 0.9f, 0);
         capsule.height = 1.8f;
         capsule.radius = 0.3f;
 
-        Transform anchor = Child("DirectionAnchor", hero.transform, new Vector3(0, 1.5f, 0));
-        Child("NormalCameraPosition", anchor, new Vector3(0.5f, 0.6f, -2.5f)).localRotation = Quaternion.Euler(10f, 0, 0);
-        Child("weapon_end", Child("RightHand", hero.transform, new Vector3(0.25f, 1.3f, 0.3f)), Vector3.zero);
-        Child("Fill", Child("healthBar", hero.transform, new Vector3(0, 2.1f, 0)), Vector3.zero);
-        Transform head = Child("headcollider", hero.transform, new Vector3(0, 1.65f, 0));
+        Child("DirectionAnchor", go.transform, new Vector3(0, 1.5f, 0));
+        Child("weapon_end", Child("RightHand", go.transform, new Vector3(0.25f, 1.3f, 0.3f)), Vector3.zero);
+        Child("Fill", Child("healthBar", go.transform, new Vector3(0, 2.1f, 0)), Vector3.zero);
+        Transform head = Child("headcollider", go.transform, new Vector3(0, 1.65f, 0));
         head.gameObject.AddComponent<SphereCollider>().radius = 0.15f;
         head.gameObject.AddComponent<TurnMyCollider>();
-        Transform body = Child("bodycollider", hero.transform, new Vector3(0, 1.1f, 0));
+        Transform body = Child("bodycollider", go.transform, new Vector3(0, 1.1f, 0));
         body.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.8f, 0.3f);
         body.gameObject.AddComponent<TurnMyCollider>();
-        return hero;
     }
 
     /// <summary>
@@ -74,7 +85,7 @@ public static class Prefabs
         return weapon;
     }
 
-    static Transform Child(string name, Transform parent, Vector3 localPosition)
+    public static Transform Child(string name, Transform parent, Vector3 localPosition)
     {
         Transform child = new GameObject(name).transform;
         child.SetParent(parent, false);

@@ -359,7 +359,7 @@ public class AIMissionManager
         float currentWeight = 0;
         foreach (MissionsTypeWeight item in listToRaffle)
         {
-            if (rndNumber + currentWeight < item.weight)
+            if (rndNumber < currentWeight + item.weight)
             {
                 maxWeightMissionType = item._type;
                 break;

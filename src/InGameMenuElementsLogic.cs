@@ -66,7 +66,7 @@ public class InGameMenuElementsLogic : MonoBehaviour {
 			// The scene is captured before the delay so the reload targets the mission that was
 			// active when the player confirmed.
 			Scene scene = SceneManager.GetActiveScene();
-			GetComponentInChildren<IngameMap>().ShowBigMap(false);
+			try{ GetComponentInChildren<IngameMap>().ShowBigMap(false); }catch{ Debug.Log("Map is not found dnotworry. 1st scene w/o map ", false); }
 			// The reload waits 0.3 s of real time, so it still fires when timeScale is zero.
 			StartCoroutine(this.WaitTime(0.3f,()=>{
 				SceneManager.LoadScene(scene.name);

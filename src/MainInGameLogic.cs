@@ -251,25 +251,21 @@ public class MainInGameLogic : MonoBehaviour {
 		
 		public void SetcurrentAchievementValue (WhatToDoAchievement _item, float value) {
 			DispayItemAchievement(_item);
-			// Completion is checked only on the first value set. Later updates overwrite the value
-			// but never fire the callback.
-			if (!currentAchievements.ContainsKey(_item)) { currentAchievements.Add( _item , value);
-				if (targetAchievements.ContainsKey(_item) && targetAchievements[_item]<= currentAchievements[_item]) 
-					if(OnAchieveComplete!=null)
-						OnAchieveComplete(_item);
-			} else currentAchievements[_item] = value;
+			// Completion fires once, on the value that reaches the target.
+			if (!currentAchievements.ContainsKey(_item)) currentAchievements.Add( _item , value); else currentAchievements[_item] = value;
+			if (targetAchievements.ContainsKey(_item) && targetAchievements[_item] == currentAchievements[_item]) 
+				if(OnAchieveComplete!=null)
+					OnAchieveComplete(_item);
 		}
 		
 		
 		public void AddOneAchievement(WhatToDoAchievement _item){
 			DispayItemAchievement(_item);
-			// As with setting a value, only the first increment can fire completion, so targets
-			// above 1 are never reported here. Use CheckAchievements for those.
-			if (currentAchievements.ContainsKey(_item)) currentAchievements[_item]++; else { currentAchievements.Add(_item, 1);
-				if (targetAchievements.ContainsKey(_item) && targetAchievements[_item]<= currentAchievements[_item]) 
-					if(OnAchieveComplete!=null)
-						OnAchieveComplete(_item);
-			}
+			// Completion fires once, on the increment that reaches the target.
+			if (currentAchievements.ContainsKey(_item)) currentAchievements[_item]++; else currentAchievements.Add(_item, 1);
+			if (targetAchievements.ContainsKey(_item) && targetAchievements[_item] == currentAchievements[_item]) 
+				if(OnAchieveComplete!=null)
+					OnAchieveComplete(_item);
 		}
 		
 		

@@ -38,14 +38,16 @@ public class MainProcessLogic : MonoBehaviour {
 		SceneManager.sceneLoaded += OnSceneLoaded;
 	}
 
-	void Start () {
-		SceneManager.LoadScene ("MainMenu");
-	}
-
 	void OnSceneLoaded (Scene _scene, LoadSceneMode _mode) {
 		mainIngameLogicInstance = FindObjectOfType<MainInGameLogic> ();
 		if (mainIngameLogicInstance != null)
 			StartCoroutine (StartMission ());
+
+		// The entry scene, at start or when the pause menu's main menu button loads it again, opens the main menu.
+		if (_scene.buildIndex == 0) {
+			CloseGame ();
+			SceneManager.LoadScene ("MainMenu");
+		}
 
 		if (_scene.name == "loadingscene") {
 			if (postBox.loadingSceneScenario != null) {
@@ -62,6 +64,9 @@ public class MainProcessLogic : MonoBehaviour {
 		while (!mainIngameLogicInstance.Initialized)
 			yield return null;
 		GameObject hero = GetPlayer (true);
+		// The helpers chosen in the briefing join beside the hero.
+		for (int i = 0; i < postBox.gameData.gangSelected; i++)
+			Instantiate (ResourceManager.instance.GetResourceItemAsObject ("Prefabs/Character/Companion"), hero.transform.position - hero.transform.right * (2 + i), Quaternion.identity);
 		yield return null;
 		MainController.instance.GetPlayerContollerHandlerAndSetupTheCamera (hero);
 	}

@@ -9,6 +9,22 @@ public class PlayerCharacterController : RootCharacterController
 	const float MAX_AIM_DISTANCE = 200f;
 	const float CHEST_HEIGHT = 1.5f;
 
+	/// <summary>
+	/// Entering or leaving a cover zone lights the hide button up or down.
+	/// </summary>
+	public override HidingPlaceType possibleHiding
+	{
+		get
+		{
+			return base.possibleHiding;
+		}
+		set
+		{
+			base.possibleHiding = value;
+			MainController.instance.SetControlActive("Hide", true, true);
+		}
+	}
+
 	public bool playerAiming
 	{
 		get

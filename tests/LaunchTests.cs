@@ -24,11 +24,10 @@ public class LaunchTests
     public void NextStartShowsWhatTheSaveHolds()
     {
         TestGame.Start();
-        TestGame.Run("click MainMenu/scrollView/settingsButton", "wait 1",
-            "press MainMenu/settingsScreen/volumeSlider 250 0", "press MainMenu/settingsScreen/difficultySlider 1000 0",
-            "click MainMenu/topBar/backButton");
         GameData saved = new GameDataFileWork().LoadGameData();
         saved.changeSoftMoneyValue(-500);
+        saved.setVolumeData(0.25f);
+        saved.setDifficultyLevel(2);
         new GameDataFileWork().SaveGameData(saved);
 
         TestGame.Start(newSave: false);

@@ -1,26 +1,27 @@
 namespace Service
 {
 	/// <summary>
-	/// The game's log: each call says whether its message is shown; hands on to UnityEngine.Debug.
+	/// The game's log: hands on to UnityEngine.Debug, and a message marked show also goes to the
+	/// on-screen lines of MSGR.
 	/// </summary>
 	public static class Debug
 	{
 		public static void Log(object message, bool show = true)
 		{
-			if (show)
-				UnityEngine.Debug.Log(message);
+			UnityEngine.Debug.Log(message);
+			Show(message, show);
 		}
 
 		public static void Log(object message, bool show, UnityEngine.Object context)
 		{
-			if (show)
-				UnityEngine.Debug.Log(message, context);
+			UnityEngine.Debug.Log(message, context);
+			Show(message, show);
 		}
 
 		public static void LogError(object message, bool show = true)
 		{
-			if (show)
-				UnityEngine.Debug.LogError(message);
+			UnityEngine.Debug.LogError(message);
+			Show(message, show);
 		}
 
 		/// <summary>
@@ -28,8 +29,14 @@ namespace Service
 		/// </summary>
 		public static void LogErrorWOPause(object message, bool show = true)
 		{
+			UnityEngine.Debug.LogWarning(message);
+			Show(message, show);
+		}
+
+		static void Show(object message, bool show)
+		{
 			if (show)
-				UnityEngine.Debug.LogWarning(message);
+				MSGR.Message(message.ToString());
 		}
 	}
 }

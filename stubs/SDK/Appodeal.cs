@@ -47,8 +47,8 @@ namespace AppodealAds.Unity.Api
         public static string rewardName = string.Empty;
 
         private static IInterstitialAdListener interstitialListener;
-        private static INonSkippableVideoAdListener nonSkippableVideoListener;
-        private static IRewardedVideoAdListener rewardedVideoListener;
+        // Rewarded and non-skippable video share the flag 128: the listener set last for either hears the video.
+        private static object videoListener;
 
         public static void initialize(string appKey, int adTypes)
         {
@@ -66,16 +66,18 @@ namespace AppodealAds.Unity.Api
         }
 
         public static void setInterstitialCallbacks(IInterstitialAdListener listener) { interstitialListener = listener; }
-        public static void setNonSkippableVideoCallbacks(INonSkippableVideoAdListener listener) { nonSkippableVideoListener = listener; }
-        public static void setRewardedVideoCallbacks(IRewardedVideoAdListener listener) { rewardedVideoListener = listener; }
+        public static void setNonSkippableVideoCallbacks(INonSkippableVideoAdListener listener) { videoListener = listener; }
+        public static void setRewardedVideoCallbacks(IRewardedVideoAdListener listener) { videoListener = listener; }
+        internal static void Reset() { interstitialListener = null; videoListener = null; }
 
         // Plays one ad of the requested types (video before interstitial before banner).
-        // Rewarded and non-skippable video share the flag 128: both registered listeners hear it.
         public static bool show(int adTypes)
         {
             if ((adTypes & REWARDED_VIDEO) != 0)
             {
                 Debug.Log("Appodeal: show video");
+                var nonSkippableVideoListener = videoListener as INonSkippableVideoAdListener;
+                var rewardedVideoListener = videoListener as IRewardedVideoAdListener;
                 if (nonSkippableVideoListener != null) nonSkippableVideoListener.onNonSkippableVideoShown();
                 if (rewardedVideoListener != null) rewardedVideoListener.onRewardedVideoShown();
                 if (nonSkippableVideoListener != null) nonSkippableVideoListener.onNonSkippableVideoFinished();

@@ -1,11 +1,12 @@
 // Stand-in for the UI-extensions asset pieces the game uses: TextPic (links in text) and HorizontalScrollSnap (paged scroll).
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI.Extensions
 {
-    public class TextPic : Text
+    public class TextPic : Text, IPointerClickHandler
     {
         [System.Serializable]
         public class HrefClickEvent : UnityEvent<string> { }
@@ -18,6 +19,22 @@ namespace UnityEngine.UI.Extensions
         public void ClickHref(string hrefName)
         {
             m_OnHrefClick.Invoke(hrefName);
+        }
+
+        // The text is laid out on one line across the rect, each shown character as wide as the
+        // others; a tap on a character inside <a href=NAME>...</a> is a tap on that link.
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            var corners = new Vector3[4];
+            ((RectTransform)transform).GetWorldCorners(corners);
+            string shown = Regex.Replace(text, "<[^>]*>", "");
+            int index = (int)((eventData.position.x - corners[0].x) / (corners[2].x - corners[0].x) * shown.Length);
+            foreach (Match link in Regex.Matches(text, "<a href=([^>]+)>(.*?)</a>"))
+            {
+                int start = Regex.Replace(text.Substring(0, link.Index), "<[^>]*>", "").Length;
+                if (index >= start && index < start + link.Groups[2].Length)
+                    ClickHref(link.Groups[1].Value);
+            }
         }
     }
 }

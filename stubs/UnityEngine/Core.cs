@@ -863,13 +863,19 @@ namespace UnityEngine
             NavMeshAgent.StepAll(Time.deltaTime);
             Broadcast("LateUpdate");
             RunCoroutines(c => c.wait is WaitForEndOfFrame);
+            DestroyDue();
+            inFrame = false;
+            SceneManager.FrameEnd();
+        }
+
+        // Destroys what is due; also right after a scene load, so what the new scene destroys in Awake never starts.
+        internal static void DestroyDue()
+        {
             foreach (var d in pendingDestroy.Where(d => d.Value <= Time.time).ToList())
             {
                 pendingDestroy.Remove(d);
                 DestroyNow(d.Key);
             }
-            inFrame = false;
-            SceneManager.FrameEnd();
         }
 
         internal static void Reset()

@@ -56,6 +56,7 @@ namespace UnityEngine
             scenes.Clear(); s_PrefabBuilders.Clear(); s_Prefabs.Clear();
             SceneManager.Reset(); Application.Reset(); Time.Reset(); Input.Reset(); Resources.Reset();
             Screen.Reset(); QualitySettings.Reset(); AudioListener.Reset(); Physics.Reset();
+            AppodealAds.Unity.Api.Appodeal.Reset(); AppMetrica.Instance.Events.Clear();
         }
     }
 }

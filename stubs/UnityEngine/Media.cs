@@ -23,9 +23,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { m_Parameters[name] = value; }
         public void SetInteger(string name, int value) { m_Parameters[name] = value; }
         public void SetTrigger(string name) { m_Parameters[name] = true; }
-        public float GetFloat(string name) { object v; return m_Parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
-        public bool GetBool(string name) { object v; return m_Parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
-        public int GetInteger(string name) { object v; return m_Parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
     }
 
     public class AudioClip : Object
