@@ -28,7 +28,7 @@ public static class Wire
         if (type == typeof(Sprite))
             return Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f), 100f).Named(name);
         if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject)) return null;
-        GameObject child = new GameObject(name);
+        GameObject child = parent is RectTransform ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
         child.transform.SetParent(parent, false);
         if (type == typeof(GameObject)) return child;
         if (type == typeof(Transform)) return child.transform;
