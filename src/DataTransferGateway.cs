@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Translates weapon names between the menu (GameData keys) and the mission (prefabs, abilities
@@ -25,18 +26,7 @@ public static class DataTransferGateway {
 		{"rocket", "rocketlauncher"}
 	};
 
-	static Dictionary<string, string> gameToMenu = new Dictionary<string, string> () {
-		{"gun", "pistol"},
-		{"silencer", "silencer"},
-		{"tes9", "tes9"},
-		{"uzi", "uzi"},
-		{"m16", "m16"},
-		{"ak47", "ak47"},
-		{"rifle", "rifle"},
-		{"shotgun", "shotgun"},
-		{"throwweapon", "grenade"},
-		{"rocketlauncher", "rocket"}
-	};
+	static Dictionary<string, string> gameToMenu = menuToGame.ToDictionary (pair => pair.Value, pair => pair.Key);
 
 	// In-game names may come from Weapon.weaponTypes.ToString() ("shotGun"), so they are matched
 	// in lower case.
