@@ -44,7 +44,7 @@ public static class MissionScene
         damageHud.AddComponent<bl_HudDamageManager>();
 
         GameObject cameraMain = new GameObject("CameraMain");
-        cameraMain.transform.position = new Vector3(0.5f, 2.1f, -2.5f);
+        cameraMain.transform.position = new Vector3(0.5f, 1.65f, -2.5f);
         cameraMain.AddComponent<Camera>();
         cameraMain.AddComponent<Follower>();
         cameraMain.AddComponent<MainCameraLogic>();

@@ -23,8 +23,9 @@ public static class Prefabs
     }
 
     /// <summary>
-    /// The hero: its aim anchor with the camera's place behind the shoulder, the hand that holds the
-    /// weapon, the floating health bar and the body-part hit colliders.
+    /// The hero: its aim anchor with the camera's place behind the shoulder (level at head height,
+    /// turned in a little so the view's centre crosses the line ahead of the hero about 14 units
+    /// out), the hand that holds the weapon, the floating health bar and the body-part hit colliders.
     /// </summary>
     static GameObject MainHero()
     {
@@ -37,7 +38,7 @@ public static class Prefabs
         controller.rotateSpeed = 180f;
         controller.moveSpeed = new Vector2(3f, 3f);
         Body(hero);
-        Child("NormalCameraPosition", hero.transform.Find("DirectionAnchor"), new Vector3(0.5f, 0.6f, -2.5f)).localRotation = Quaternion.Euler(10f, 0, 0);
+        Child("NormalCameraPosition", hero.transform.Find("DirectionAnchor"), new Vector3(0.5f, 0.15f, -2.5f)).localRotation = Quaternion.Euler(0, -1.7f, 0);
         return hero;
     }
 

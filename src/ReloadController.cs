@@ -21,9 +21,8 @@ public class ReloadController : Controller
 	}
 	public override void OnPointerDown(PointerEventData data)
 	{
-		// Fires on every press and skips the base class, so the enabled state and continuous press
-		// have no effect.
-		MainController.instance.ControllerValueChange(MainController.ControllerType.ReloadWeapon, null);
+		if (enabledState)
+			MainController.instance.ControllerValueChange(MainController.ControllerType.ReloadWeapon, null);
 	}
 	public void DisplayRounds(int _current, int _max)
 	{
@@ -38,10 +37,7 @@ public class ReloadController : Controller
         if (response.responseType == ResourceManager.ItemResponse.ResponseType.success)
         {
             Image img = transform.FindChild("WeaponIcon").GetComponent<Image>();
-            // Unlike the base loader, a texture is not converted here, so a non-sprite resource
-            // sets a null icon.
-            Sprite temp = response.data.GetObject() as Sprite;
-            img.sprite = temp;
+            img.sprite = GetSpriteFromResourceResponse(response);
         }
         else
         {

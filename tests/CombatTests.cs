@@ -37,11 +37,13 @@ public class CombatTests
     }
 
     /// <summary>
-    /// Turns the hero by that share of a full turn (a drag across the look area).
+    /// Turns the hero by that share of a full turn (a drag across the look area at the saved
+    /// sensitivity).
     /// </summary>
     static void Turn(float share)
     {
-        TestGame.Run("press " + Controls + "AreaControl 960 500", "drag " + Controls + "AreaControl " + (960 + share * 1920) + " 500", "release " + Controls + "AreaControl", "wait 1");
+        float pixels = share * 1920 / MainProcessLogic.instance.postBox.gameData.getSensitivityLevel();
+        TestGame.Run("press " + Controls + "AreaControl 960 500", "drag " + Controls + "AreaControl " + (960 + pixels) + " 500", "release " + Controls + "AreaControl", "wait 1");
     }
 
     static void Walk(float seconds)
@@ -132,6 +134,8 @@ public class CombatTests
         CharacterMain hero = StartMission();
         Foe("Enemy1").gameObject.SetActive(false);
         MainInGameLogic logic = MainInGameLogic.GetInstance();
+        // No spread: a rocket that misses the foe flies on.
+        hero.accuracy = 1f / 0.95f;
 
         Turn(0.25f);
         Tap("ChangeWeapon", 2.5f);
@@ -153,32 +157,31 @@ public class CombatTests
     public void HeadshotKillCountsDropsLootAndTheHeroPicksItUp()
     {
         CharacterMain hero = StartMission();
-        CharacterMain foe = Foe("Enemy1");
+        CharacterMain foe = Foe("Enemy2");
+        Foe("Enemy1").gameObject.SetActive(false);
         MainInGameLogic logic = MainInGameLogic.GetInstance();
         int money = logic.cachedGameData.softMoneyAmount;
         Assert.Equal(3, Object.FindObjectsOfType<EnemyNPCMapMarker>().Length);
 
-        // The camera looks at the foe's head; aimed, the hero's spread stays within it.
-        hero.accuracy = 1f;
+        // Turned to the foe 13 units away, the view's centre is on its head; with no spread every
+        // aimed shot goes there.
+        hero.accuracy = 1f / 0.95f;
+        Turn(0.25f);
         Tap("Aim", 0.5f);
-        Transform cameraPlace = hero.cachedCharacterController.GetAnchor().Find("NormalCameraPosition");
-        for (int i = 0; i < 20 && foe.GetCurrentCharacterState() != CharacterStates.Dead; i++)
-        {
-            cameraPlace.rotation = Quaternion.LookRotation(foe.transform.Find("headcollider").position - cameraPlace.position);
-            Tap("FireControl", 0.5f);
-        }
+        TestGame.Run("press " + Controls + "FireControl", "wait 1", "release " + Controls + "FireControl");
         TestGame.Run("wait 1");
 
         Assert.Equal(CharacterStates.Dead, foe.GetCurrentCharacterState());
         Assert.Equal(1f, logic.mainAchievements.GetcurrentAchievementValue(MainInGameLogic.WhatToDoAchievement.DoHeadshots));
+        Assert.Contains("HEADSHOT", TestGame.Run("show Main/InGameCanvas/Messages/Popup"));
         Assert.Equal(1f, logic.mainAchievements.GetcurrentAchievementValue(MainInGameLogic.WhatToDoAchievement.DoKills));
-        Assert.Equal(33, logic.mainvariables.progressPercent);
+        Assert.Equal(50, logic.mainvariables.progressPercent);
         Assert.Equal(2, Object.FindObjectsOfType<EnemyNPCMapMarker>().Length);
         Assert.Equal(2, logic.lootManager.lootItems.Count);
 
         Tap("Aim", 0.5f);
         int reserve = hero.characterWeaponsSet.GetAmmo("gun").allHavingrounds;
-        Walk((foe.transform.position.z - 0.5f) / 3f);
+        Walk((foe.transform.position.x - 0.5f) / 3f);
 
         Assert.Empty(logic.lootManager.lootItems);
         Assert.InRange(logic.cachedGameData.softMoneyAmount - money, 50, 199);

@@ -39,7 +39,7 @@ public class MissionTests
         Assert.Equal("throwweapon", hero.throwWeapon.weaponName);
         Assert.Contains("text=\"12/24\"", TestGame.Run("show " + Controls + "Reload"));
         Assert.Contains("text=\"3\"", TestGame.Run("show " + Controls + "Throw"));
-        Assert.Contains("CameraMain position=(0.5, 2.1, -2.5) rotation=(10.0, 0.0, 0.0) fieldOfView=60", TestGame.Run("show CameraMain"));
+        Assert.Contains("CameraMain position=(0.5, 1.6, -2.5) rotation=(0.0, 358.3, 0.0) fieldOfView=60", TestGame.Run("show CameraMain"));
     }
 
     [Fact]
@@ -57,9 +57,14 @@ public class MissionTests
         Assert.InRange(hero.transform.position.z, 2.5f, 3.5f);
 
         TestGame.Run("press " + Controls + "AreaControl 1400 500", "drag " + Controls + "AreaControl 1880 500", "release " + Controls + "AreaControl");
-        Assert.Equal(90f, hero.cachedCharacterController.GetAnchor().eulerAngles.y, 1);
+        Assert.Equal(63f, hero.cachedCharacterController.GetAnchor().eulerAngles.y, 1);
         TestGame.Run("wait 1");
-        Assert.Equal(90f, hero.transform.eulerAngles.y, 1);
+        Assert.Equal(63f, hero.transform.eulerAngles.y, 1);
+
+        // At sensitivity 0.1 the same drag turns the hero a seventh as far.
+        MainProcessLogic.instance.postBox.gameData.setSensitivityLevel(0.1f);
+        TestGame.Run("press " + Controls + "AreaControl 1400 500", "drag " + Controls + "AreaControl 1880 500", "release " + Controls + "AreaControl");
+        Assert.Equal(72f, hero.cachedCharacterController.GetAnchor().eulerAngles.y, 1);
     }
 
     [Fact]
@@ -84,10 +89,12 @@ public class MissionTests
         TestGame.Run("press " + Controls + "ChangeWeapon", "release " + Controls + "ChangeWeapon", "wait 2.5");
         Assert.Equal("uzi", hero.currentWeapon.weaponName);
         Assert.Contains("text=\"30/90\"", TestGame.Run("show " + Controls + "Reload"));
+        Assert.Contains("WeaponIcon sprite=uzi", TestGame.Run("show " + Controls + "Reload"));
 
         TestGame.Run("press " + Controls + "ChangeWeapon", "release " + Controls + "ChangeWeapon", "wait 2.5");
         Assert.Equal("gun", hero.currentWeapon.weaponName);
         Assert.Contains("text=\"12/24\"", TestGame.Run("show " + Controls + "Reload"));
+        Assert.Contains("WeaponIcon sprite=gun", TestGame.Run("show " + Controls + "Reload"));
     }
 
     [Fact]
@@ -117,5 +124,19 @@ public class MissionTests
         Assert.Equal(Weapon.State.Normal, hero.currentWeapon.weaponState);
         Assert.True(MainController.instance.GetControlActive("FireControl"));
         Assert.Contains("text=\"12/24\"", TestGame.Run("show " + Controls + "Reload"));
+    }
+
+    [Fact]
+    public void ReloadTappedTwiceLeavesFireWorking()
+    {
+        CharacterMain hero = StartMission();
+
+        TestGame.Run("press " + Controls + "FireControl", "wait 0.9", "release " + Controls + "FireControl");
+        TestGame.Run("press " + Controls + "Reload", "release " + Controls + "Reload", "wait 0.3");
+        TestGame.Run("press " + Controls + "Reload", "release " + Controls + "Reload", "wait 2.5");
+        Assert.True(MainController.instance.GetControlActive("FireControl"));
+
+        TestGame.Run("press " + Controls + "FireControl", "wait 4.3", "release " + Controls + "FireControl");
+        Assert.Equal(0, hero.characterWeaponsSet.GetAmmo("gun").rounds);
     }
 }
