@@ -73,9 +73,9 @@ public static class MainMenuScene
         LanguageDropdownListener language = Wire.Child<LanguageDropdownListener>(s, "languageDropdown");
         language.menuView = view;
         view.dropdown = language.dropdown = language.gameObject.AddComponent<Dropdown>();
-        language.dropdown.options.Add(new Dropdown.OptionData("RU"));
-        language.dropdown.options.Add(new Dropdown.OptionData("EN"));
-        language.label = Wire.Child<Text>(language.transform, "label");
+        language.dropdown.options.Add(new Dropdown.OptionData("Русский"));
+        language.dropdown.options.Add(new Dropdown.OptionData("English"));
+        language.label = language.dropdown.captionText = Wire.Child<Text>(language.transform, "label");
         Button(language.transform, "RU", () => language.SetDropdownIndex(0));
         Button(language.transform, "EN", () => language.SetDropdownIndex(1));
 

@@ -80,12 +80,19 @@ public class MenuTests
         Assert.Equal("RU", Localization.language);
         Assert.Equal("RU", Saved().getLanguage());
         Assert.Contains("text=\"Настройки\"", TestGame.Run("show " + Settings + "title"));
+        Assert.Contains("label text=\"Русский\"", TestGame.Run("show " + Settings + "languageDropdown"));
         TestGame.Run("click MainMenu/topBar/backButton", "wait 1");
         Assert.Contains("text=\"Играть\"", TestGame.Run("show MainMenu/scrollView/playButton"));
 
         TestGame.Run("click MainMenu/scrollView/settingsButton", "wait 1", "click " + Settings + "languageDropdown/EN");
         Assert.Contains("text=\"Settings\"", TestGame.Run("show " + Settings + "title"));
+        Assert.Contains("label text=\"English\"", TestGame.Run("show " + Settings + "languageDropdown"));
         Assert.Equal("EN", Saved().getLanguage());
+
+        TestGame.Run("click " + Settings + "languageDropdown/RU");
+        TestGame.Start(newSave: false);
+        TestGame.Run("click MainMenu/scrollView/settingsButton", "wait 1");
+        Assert.Contains("label text=\"Русский\"", TestGame.Run("show " + Settings + "languageDropdown"));
     }
 
     [Fact]

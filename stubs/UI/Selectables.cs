@@ -141,6 +141,8 @@ namespace UnityEngine.UI
 
         public List<OptionData> options { get { return m_Options; } set { m_Options = value; } }
         public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        // Shows the chosen option's text.
+        public Text captionText;
 
         // As in Unity: with no options, or the same value, nothing happens.
         public int value
@@ -151,6 +153,8 @@ namespace UnityEngine.UI
                 if (value == m_Value || options.Count == 0)
                     return;
                 m_Value = Mathf.Clamp(value, 0, options.Count - 1);
+                if (captionText != null)
+                    captionText.text = options[m_Value].text;
                 m_OnValueChanged.Invoke(m_Value);
             }
         }
