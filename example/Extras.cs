@@ -63,7 +63,8 @@ public static class Extras
     /// <summary>
     /// "Comics": the comic's logic; its canvas "Comics/comicsCanvas" holds the paged scroll
     /// (pages page0..page2, each a tap button with a background, a foreground shown on the first
-    /// tap and a dialog line) and the skip button that leaves the comic.
+    /// tap and a dialog line) and the skip button that leaves the comic. The mission's time stands
+    /// still while the comic is up.
     /// </summary>
     static void Comics()
     {
@@ -91,5 +92,7 @@ public static class Extras
         Button skip = Wire.Child<Button>(comics.comicsCanvas.transform, "skipButton");
         skip.onClick.AddListener(() => controller.StartCoroutine(controller.comicsSkipped()));
         skip.onClick.AddListener(comics.comicsFinished);
+        // The comic's opening animation stops the mission by an animation event.
+        comics.BroadcastMessage("stop");
     }
 }

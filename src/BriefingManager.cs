@@ -124,6 +124,10 @@ public class BriefingManager : MonoBehaviour, IInterstitialAdListener, INonSkipp
 	void Start () {
 		updateView ();
 		weapons = market.weaponObjects;
+		// The mission gets the selection shown here.
+		gameData.gangSelected = gangSelected;
+		gameData.grenadeSelected = grenadeSelected;
+		gameData.setGrenadesAmount ();
 		saveSelectedWeapons ();
 
 		// In the tutorial every owned helper is selected, even above gangAmountMax. showGangSlot

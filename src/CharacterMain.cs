@@ -397,10 +397,11 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
 
     /// <summary>
     /// Damage applies before the death check, so one hit can take health below zero; Die is left to
-    /// the controller.
+    /// the controller. Only the hit that ends the life counts the kill; later hits on the body don't.
     /// </summary>
     public void GetDamage(float damage, GameObject Sender, bool IsHeadshot = false)
     {
+        bool wasAlive = this.characterHealth > 0f;
         this.characterHealth -= this.CalculateDamage(damage);
         if (this.myType == CharacterType.MainHero)
         {
@@ -418,7 +419,7 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
         {
             this.GetHealthChanger().SetHealthValue(this.characterHealth);
         }
-        if (this.characterHealth <= 0f)
+        if (wasAlive && this.characterHealth <= 0f)
         {
             this.AddAchievements(Sender, IsHeadshot);
             base.GetComponent<RootCharacterController>().Die();

@@ -139,11 +139,11 @@ public class DeadModelPanel : MonoBehaviour
         GameObject continueButton = Extensions.SearchHierarchyForChild(this.transform, "ContinueBut", false).gameObject;
 
         bool hardMoneyFlag =
-            cachedGameData.hardMoneyAmount > Defaults.Prices.priceInHardForRevive ? true : false;
+            cachedGameData.hardMoneyAmount >= Defaults.Prices.priceInHardForRevive ? true : false;
         hardRevButton.GetComponent<Button>().interactable = hardMoneyFlag;
 
         // Reuses the same flag for the soft currency check.
-        hardMoneyFlag = cachedGameData.softMoneyAmount > Defaults.Prices.priceInSoftForRevive ? true : false;
+        hardMoneyFlag = cachedGameData.softMoneyAmount >= Defaults.Prices.priceInSoftForRevive ? true : false;
         softRevButton.GetComponent<Button>().interactable = hardMoneyFlag;
 
         // Below 2 matches the ad revive limit: after two uses the button offers a replay.

@@ -78,7 +78,8 @@ public class Explosive : MonoBehaviour {
 	    Destroy(gameObject);
 	    
 	    var exp_go = ResourceManager.instance.GetResource("prefabs/explosion1").data.GetObject();
-	    Instantiate(exp_go, transform.position, Quaternion.identity);
+	    var explosion = (GameObject)Instantiate(exp_go, transform.position, Quaternion.identity);
+	    explosion.GetComponent<Explosion>().explosiveType = explosiveType;
 	}
 	
 	/// <summary>

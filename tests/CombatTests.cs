@@ -144,13 +144,20 @@ public class CombatTests
         TestGame.Run("press " + Controls + "FireControl", "wait 0.1", "release " + Controls + "FireControl", "wait 2.5");
         Assert.Equal(CharacterStates.Dead, Foe("Enemy2").GetCurrentCharacterState());
         Assert.Equal(CharacterStates.Dead, Foe("Enemy2").GetCurrentCharacterState());
+        Assert.Equal("rocket_explode", GameObject.Find("explosion1(Clone)").GetComponent<AudioSource>().clip.name);
 
         Turn(0.25f);
         Tap("Throw", 5f);
         Assert.Equal(CharacterStates.Dead, Foe("Enemy3").GetCurrentCharacterState());
         Assert.Equal(2f, logic.mainAchievements.GetcurrentAchievementValue(MainInGameLogic.WhatToDoAchievement.ExplodeEnemy));
         Assert.Equal(CharacterStates.Active, hero.GetCurrentCharacterState());
-        Assert.NotNull(GameObject.Find("explosion1(Clone)"));
+        Assert.Equal("grenade_explode", GameObject.Find("explosion1(Clone)").GetComponent<AudioSource>().clip.name);
+
+        // A second blast on the body counts no kill.
+        Tap("Throw", 5f);
+        Assert.Equal(0, hero.characterWeaponsSet.GetAmmo("throwweapon").allHavingrounds + hero.characterWeaponsSet.GetAmmo("throwweapon").rounds);
+        Assert.Equal(2f, logic.mainAchievements.GetcurrentAchievementValue(MainInGameLogic.WhatToDoAchievement.ExplodeEnemy));
+        Assert.Equal(2f, logic.mainAchievements.GetcurrentAchievementValue(MainInGameLogic.WhatToDoAchievement.DoKills));
     }
 
     [Fact]

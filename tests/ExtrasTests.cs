@@ -26,9 +26,18 @@ public class ExtrasTests
     }
 
     [Fact]
-    public void ComicShowsLinesPerTapReportsEachPageAndItsEndAndRestoresTime()
+    public void ComicStopsTheMissionShowsLinesPerTapReportsEachPageAndItsEndAndRestoresTime()
     {
         StartMission1();
+        Transform foe = GameObject.Find("Enemy1").transform;
+        Vector3 foeStood = foe.position;
+        CharacterMain hero = MainProcessLogic.GetPlayer(false).GetComponent<CharacterMain>();
+        float health = hero.characterHealth;
+        TestGame.Run("press Main/InGameCanvas/Controlls/FireControl", "wait 3", "release Main/InGameCanvas/Controlls/FireControl");
+        Assert.Equal(foeStood, foe.position);
+        Assert.Equal(health, hero.characterHealth);
+        Assert.Null(GameObject.Find("bullittrail(Clone)"));
+
         Assert.Contains("dialog text=\"" + Localization.value("comics1_1", "") + "\"", TestGame.Run("show " + Pages + "page0"));
         Assert.Contains("foreground (inactive)", TestGame.Run("show " + Pages + "page0"));
 
@@ -43,9 +52,9 @@ public class ExtrasTests
         Assert.False(Commands.Find(Pages + "page0/background").GetComponent<Animator>().enabled);
         Assert.True(Commands.Find(Pages + "page1/background").GetComponent<Animator>().enabled);
 
-        Time.timeScale = 0f;
-        TestGame.Run("click Comics/comicsCanvas/skipButton", "wait 0.1");
+        TestGame.Run("click Comics/comicsCanvas/skipButton", "wait 1");
         Assert.Equal(1f, Time.timeScale);
+        Assert.NotEqual(foeStood, foe.position);
         Assert.False(Commands.Find("Comics/comicsCanvas").activeSelf);
         Assert.Equal(new[] { "comics_slide_0", "comics_slide_1", "comics_skip" },
             AppMetrica.Instance.Events.Where(e => e.StartsWith("comics")).ToArray());
@@ -63,6 +72,7 @@ public class ExtrasTests
     public void DebugKeysDamageUnlockTheSilencerAimSaveLogWinAndLose()
     {
         StartMission1();
+        TestGame.Run("click Comics/comicsCanvas/skipButton", "wait 2");
         CharacterMain hero = MainProcessLogic.GetPlayer(false).GetComponent<CharacterMain>();
         Assert.Contains("Tester is Active", TestGame.Run("key F10"));
 

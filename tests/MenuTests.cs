@@ -226,6 +226,34 @@ public class MenuTests
     }
 
     [Fact]
+    public void MissionBringsTheHelpersAndGrenadesThatTheBriefingShows()
+    {
+        TestGame.Start();
+        GameData save = Saved();
+        save.gangAmount = 2;
+        save.grenadeAmount = 3;
+        // An earlier briefing's choice.
+        save.gangSelected = 2;
+        save.grenadeSelected = 2;
+        new GameDataFileWork().SaveGameData(save);
+        RestartWithLevel1Won(tutorialDone: true);
+        foreach (int picked in new[] { 0, 1 })
+        {
+            TestGame.Run("click MainMenu/scrollView/playButton", "wait 1", "click " + Map + "map 300 300",
+                "click " + Map + "rightPanel/briefingButton", "wait 1");
+            for (int i = 0; i < picked; i++)
+                TestGame.Run("click " + Briefing + "gangSlot/gangPlus", "click " + Briefing + "grenadeSlot/grenadePlus");
+            Assert.Contains("gangAmountLabel text=\"" + picked + "/2\"", TestGame.Run("show " + Briefing + "gangSlot"));
+            Assert.Contains("grenadesAmountLabel text=\"" + picked + "/3\"", TestGame.Run("show " + Briefing + "grenadeSlot"));
+
+            TestGame.Run("click " + Briefing + "playButton", "wait 2", "click Comics/comicsCanvas/skipButton", "wait 2");
+            Assert.Equal(picked, Object.FindObjectsOfType<CompanionAI>().Length);
+            Assert.Contains("Text text=\"" + picked + "\"", TestGame.Run("show Main/InGameCanvas/Controlls/Throw"));
+            TestGame.Start(newSave: false);
+        }
+    }
+
+    [Fact]
     public void NewGamePlaysMissionOneThenTheTutorialStepsThroughOnceAndIsMarkedDone()
     {
         TestGame.Start();

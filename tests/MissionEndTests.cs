@@ -79,10 +79,12 @@ public class MissionEndTests
     }
 
     [Fact]
-    public void DeathPausesAndMoneyRevivesRefillAmmoAndHealthButAnUnaffordableOneChangesNothing()
+    public void DeathPausesAndMoneyRevivesAtTheirPriceRefillAmmoAndHealthButAnUnaffordableOneChangesNothing()
     {
         CharacterMain hero = StartMission2();
         IngameMoneyWeaponsData cached = MainInGameLogic.GetInstance().cachedGameData;
+        cached.hardMoneyAmount = 2;
+        cached.softMoneyAmount = 1000;
         TestGame.Run("key F1", "wait 1.5");
         Assert.Null(GameObject.Find("deadpanel(Clone)"));
 
@@ -90,8 +92,8 @@ public class MissionEndTests
         string panel = TestGame.Run("show " + Canvas + "deadpanel(Clone)");
         Assert.Equal(0f, Time.timeScale);
         Assert.False(Active(Canvas + "Controlls"));
-        Assert.Contains("HardMoneyText text=\"3\"", panel);
-        Assert.Contains("SoftMoneyText text=\"1500\"", panel);
+        Assert.Contains("HardMoneyText text=\"2\"", panel);
+        Assert.Contains("SoftMoneyText text=\"1000\"", panel);
         Assert.DoesNotContain("not interactable", panel);
 
         TestGame.Run("click " + Dead + "RevSoftButton", "wait 2");
@@ -100,21 +102,28 @@ public class MissionEndTests
         Assert.Equal(hero.MaxCharacterHealth, hero.characterHealth);
         Assert.Equal(CharacterStates.Active, hero.GetCurrentCharacterState());
         Assert.Equal(24 + 2 * 12, hero.characterWeaponsSet.GetAmmo("gun").allHavingrounds);
-        Assert.Equal(500, cached.softMoneyAmount);
+        Assert.Equal(0, cached.softMoneyAmount);
 
         panel = DieAndShowPanel();
         Assert.Contains("RevSoftButton not interactable", panel);
         TestGame.Run("click " + Dead + "RevSoftButton", "wait 2");
-        Assert.Equal(500, cached.softMoneyAmount);
+        Assert.Equal(0, cached.softMoneyAmount);
         Assert.Equal(0f, Time.timeScale);
         Assert.NotNull(GameObject.Find("deadpanel(Clone)"));
         Assert.Equal(CharacterStates.Dead, hero.GetCurrentCharacterState());
 
         TestGame.Run("click " + Dead + "RevHardButton", "wait 2");
-        Assert.Equal(1, cached.hardMoneyAmount);
+        Assert.Equal(0, cached.hardMoneyAmount);
         Assert.Equal(hero.MaxCharacterHealth, hero.characterHealth);
         Assert.Equal(24 + 7 * 12, hero.characterWeaponsSet.GetAmmo("gun").allHavingrounds);
         Assert.True(Active(Canvas + "Controlls"));
+
+        // One below each price.
+        cached.hardMoneyAmount = 1;
+        cached.softMoneyAmount = 999;
+        panel = DieAndShowPanel();
+        Assert.Contains("RevHardButton not interactable", panel);
+        Assert.Contains("RevSoftButton not interactable", panel);
     }
 
     [Fact]

@@ -18,7 +18,7 @@ public class MissionTests
         gameData.grenadeSelected = 3;
         gameData.setGrenadesAmount();
         new GameObject("LoadingScreen").AddComponent<LoadingScreen>().loadLevel(2);
-        TestGame.Run("wait 2");
+        TestGame.Run("wait 2", "click Comics/comicsCanvas/skipButton", "wait 2");
         return MainProcessLogic.GetPlayer(false).GetComponent<CharacterMain>();
     }
 
