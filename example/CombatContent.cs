@@ -32,15 +32,18 @@ public static class CombatContent
 
     /// <summary>
     /// The hero starts facing +z with a low cover 4 units ahead. A foe with a pistol stands 12 units
-    /// ahead and comes at him (it notices him within 14 units); one waits 13 units to the right (for
-    /// a rocket), one 20 units behind by a wall (for a grenade); these two notice him within 10 units.
+    /// ahead and comes at him (it notices him within 14 units), by a low cover of the foes' facing
+    /// the hero; one waits 13 units to the right (for a rocket), one 20 units behind by a wall (for
+    /// a grenade); these two notice him within 10 units. A foe farther than 8 units from its target
+    /// may take cover.
     /// </summary>
     public static void Build()
     {
         new GameObject("EventManager").AddComponent<EventManager>();
         Messages(GameObject.Find("Main").transform.Find("InGameCanvas"));
 
-        HideZone(new Vector3(0, 0, 4.5f));
+        HideZone(new Vector3(0, 0, 4.5f), 0f, Fraction.Friendly);
+        HideZone(new Vector3(3, 0, 9), 180f, Fraction.Foe);
         Box("BackWall", new Vector3(0, 1.5f, -23f), new Vector3(30, 3, 1));
 
         Place(Character("Enemy1", Fraction.Foe, "gun", 14f), new Vector3(1.2f, 0, 12), 180f);
@@ -72,6 +75,8 @@ public static class CombatContent
         controller.moveSpeed = new Vector2(2f, 2f);
         MobAI ai = go.AddComponent<MobAI>();
         ai.senseDistance = senseDistance;
+        if (fraction == Fraction.Foe)
+            ai.AngryDistance = 8f;
         ai.minDistanceFromDefendTarget = 3f;
         ai.maxDistanceFromDefendTarget = 12f;
         ai.missionsTypeWeight = new List<AIMissionManager.MissionsTypeWeight>
@@ -145,24 +150,25 @@ public static class CombatContent
     }
 
     /// <summary>
-    /// A horizontal cover for the hero's side: the trigger around a low wall, the place behind it
-    /// (Anchor) and the place to shoot from (ShootAnchor).
+    /// A horizontal cover for that side, shielding from the zone's forward (yaw): the trigger around
+    /// a low wall, the place behind it (Anchor) and the place to shoot from (ShootAnchor).
     /// </summary>
-    static void HideZone(Vector3 position)
+    static void HideZone(Vector3 position, float yaw, Fraction fraction)
     {
         GameObject zone = new GameObject("HideZone");
         zone.transform.position = position;
+        zone.transform.rotation = Quaternion.Euler(0, yaw, 0);
         zone.layer = 2;
         BoxCollider trigger = zone.AddComponent<BoxCollider>();
         trigger.isTrigger = true;
         trigger.center = new Vector3(0, 1, 0);
         trigger.size = new Vector3(3, 2, 3);
         HideZone hideZone = zone.AddComponent<HideZone>();
-        hideZone.allowedFraction = Fraction.Friendly;
+        hideZone.allowedFraction = fraction;
         hideZone.zoneIs = HidingPlaceType.Horizontal;
         Prefabs.Child("Anchor", zone.transform, new Vector3(0, 0, -0.3f));
         Prefabs.Child("ShootAnchor", zone.transform, new Vector3(0, 0, -0.1f));
-        Box("Cover", position + new Vector3(0, 0.45f, 0.9f), new Vector3(2, 0.9f, 0.4f));
+        Box("Cover", position + zone.transform.rotation * new Vector3(0, 0.45f, 0.9f), new Vector3(2, 0.9f, 0.4f));
     }
 
     static void Box(string name, Vector3 position, Vector3 size)

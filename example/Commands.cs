@@ -110,7 +110,8 @@ public static class Commands
     /// <summary>
     /// The object's line, then each child's, indented: active state and what its Text, Image,
     /// Slider, Dropdown, Button, Animator and Camera hold; the object's own world pose; a
-    /// character's health and state; the mission's money, progress, loot lying and achievements.
+    /// character's health, state and whether it hides; the mission's money, progress, loot lying
+    /// and achievements.
     /// </summary>
     static void Show(Transform t, int depth, TextWriter output)
     {
@@ -131,7 +132,7 @@ public static class Commands
         if (animator != null && animator.playedState != null) parts.Add("state=" + animator.playedState);
         if (depth == 0 && !(t is RectTransform)) parts.Add("position=" + t.position + " rotation=" + t.eulerAngles);
         CharacterMain character = go.GetComponent<CharacterMain>();
-        if (character != null && character.amIInitialized) parts.Add("health=" + character.characterHealth + " " + character.GetCurrentCharacterState());
+        if (character != null && character.amIInitialized) parts.Add("health=" + character.characterHealth + " " + character.GetCurrentCharacterState() + (character.cachedCharacterController.amIHiding ? " hiding" : ""));
         MainInGameLogic logic = go.GetComponent<MainInGameLogic>();
         if (logic != null && logic.Initialized)
             parts.Add("money=" + logic.cachedGameData.softMoneyAmount + " progress=" + logic.mainvariables.progressPercent + "% loot=" + logic.lootManager.lootItems.Count + " done: "

@@ -276,7 +276,7 @@ public class MobAI : MonoBehaviour
 
             if (aiMissionManager.missions.Count > 0)
             {
-                if (aiMissionManager.missions[0].GetMissionType() == AIMissionsType.MoveToTarget || aiMissionManager.missions[0].GetMissionType() == AIMissionsType.None)
+                if (aiMissionManager.missions[0].GetMissionType() == AIMissionsType.MoveToTarget || aiMissionManager.missions[0].GetMissionType() == AIMissionsType.SearchForHide || aiMissionManager.missions[0].GetMissionType() == AIMissionsType.None)
                 {
                     shouldIRun = true;
                 }

@@ -11,7 +11,7 @@ public class CombatTests
 {
     const string Controls = "Main/InGameCanvas/Controlls/";
 
-    static CharacterMain StartMission(int gang = 0)
+    static CharacterMain StartMission(int gang = 0, float foeCoverWeight = 1f)
     {
         TestGame.Start();
         GameData gameData = MainProcessLogic.instance.postBox.gameData;
@@ -22,7 +22,9 @@ public class CombatTests
         gameData.setGrenadesAmount();
         gameData.gangSelected = gang;
         new GameObject("LoadingScreen").AddComponent<LoadingScreen>().loadLevel(3);
-        TestGame.Run("wait 2");
+        TestGame.Run("wait 0.2");
+        Foe("Enemy1").GetComponent<MobAI>().missionsTypeWeight.Find(w => w._type == AIMissionsType.SearchForHide).weight = foeCoverWeight;
+        TestGame.Run("wait 1.8");
         return MainProcessLogic.GetPlayer(false).GetComponent<CharacterMain>();
     }
 
@@ -67,6 +69,20 @@ public class CombatTests
         Assert.Equal(hero.characterHealth, hud.Health);
         Assert.Equal(foe.gameObject, hud.LastDamage.Sender.transform.root.gameObject);
         Assert.Equal(100f, Foe("Enemy2").characterHealth);
+    }
+
+    [Fact]
+    public void FoeFartherThanItsAngryDistanceWalksIntoItsCoverAndHides()
+    {
+        // When cover is possible, Enemy1 all but always picks it.
+        StartMission(foeCoverWeight: 1000f);
+        Transform foe = Foe("Enemy1").transform;
+        Vector3 anchor = new Vector3(3, 0, 9.3f);
+        for (int i = 0; i < 100 && Vector3.Distance(foe.position, anchor) > 0.05f; i++)
+            TestGame.Run("wait 0.1");
+
+        Assert.Contains("Enemy1 position=(3.0, 0.0, 9.3)", TestGame.Run("show Enemy1"));
+        Assert.Contains("health=100 Active hiding", TestGame.Run("show Enemy1"));
     }
 
     [Fact]
