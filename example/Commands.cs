@@ -109,9 +109,9 @@ public static class Commands
 
     /// <summary>
     /// The object's line, then each child's, indented: active state and what its Text, Image,
-    /// Slider, Dropdown, Button, AudioSource, Animator and Camera hold; the object's own world
-    /// pose; a character's health, state and whether it hides; the mission's money, progress, loot
-    /// lying and achievements.
+    /// Slider, Dropdown, Button and Animator hold; the object's own world pose; a character's
+    /// health, state and whether it hides; the mission's money, progress, loot lying and
+    /// achievements; the Camera's field of view and the AudioSource's clip.
     /// </summary>
     static void Show(Transform t, int depth, TextWriter output)
     {
@@ -128,8 +128,6 @@ public static class Commands
         if (dropdown != null) parts.Add("value=" + dropdown.value);
         Button button = go.GetComponent<Button>();
         if (button != null && !button.interactable) parts.Add("not interactable");
-        AudioSource audio = go.GetComponent<AudioSource>();
-        if (audio != null && audio.clip != null) parts.Add("clip=" + audio.clip.name);
         Animator animator = go.GetComponent<Animator>();
         if (animator != null && animator.playedState != null) parts.Add("state=" + animator.playedState);
         if (depth == 0 && !(t is RectTransform)) parts.Add("position=" + t.position + " rotation=" + t.eulerAngles);
@@ -142,6 +140,8 @@ public static class Commands
                     .Where(a => logic.mainAchievements.GetcurrentAchievementValue(a) > 0).Select(a => a + "=" + logic.mainAchievements.GetcurrentAchievementValue(a))));
         Camera camera = go.GetComponent<Camera>();
         if (camera != null) parts.Add("fieldOfView=" + camera.fieldOfView.ToString(CultureInfo.InvariantCulture));
+        AudioSource audio = go.GetComponent<AudioSource>();
+        if (audio != null && audio.clip != null) parts.Add("clip=" + audio.clip.name);
         output.WriteLine(string.Join(" ", parts));
         for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), depth + 1, output);
     }
