@@ -32,8 +32,8 @@ public static class CombatContent
 
     /// <summary>
     /// The hero starts facing +z with a low cover 4 units ahead. A foe with a pistol stands 12 units
-    /// ahead and comes at him (it notices him within 14 units), by a low cover of the foes' facing
-    /// the hero; one waits 13 units to the right (for a rocket), one 20 units behind by a wall (for
+    /// ahead and comes at him (it notices him within 14 units), beside a low cover for the foes that
+    /// faces the hero; one waits 13 units to the right (for a rocket), one 20 units behind by a wall (for
     /// a grenade); these two notice him within 10 units. A foe farther than 8 units from its target
     /// may take cover.
     /// </summary>

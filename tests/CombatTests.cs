@@ -159,7 +159,6 @@ public class CombatTests
         Tap("Aim", 0.5f);
         TestGame.Run("press " + Controls + "FireControl", "wait 0.1", "release " + Controls + "FireControl", "wait 2.5");
         Assert.Equal(CharacterStates.Dead, Foe("Enemy2").GetCurrentCharacterState());
-        Assert.Equal(CharacterStates.Dead, Foe("Enemy2").GetCurrentCharacterState());
         Assert.Equal("rocket_explode", GameObject.Find("explosion1(Clone)").GetComponent<AudioSource>().clip.name);
 
         Turn(0.25f);
