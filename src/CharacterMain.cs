@@ -298,7 +298,7 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
                     string input = weaponTypes.ToString().ToLower();
                     Weapon.Abilities abilities = MainInGameLogic.GetInstance().mainvariables.weaponAbilitiesSet.GetAbilities(input, delegate
                     {
-                        Debug.Log("Warning: " + weaponResource.type.ToString() + "not found in xml conf data", false, null);
+                        Debug.Log("Warning: " + weaponTypes.ToString() + "not found in xml conf data", false, null);
                     });
                     if (abilities == null)
                     {
@@ -329,8 +329,7 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
                 this.InitThrowWeapon();
                 base.GetComponent<MobAI>().Initialize();
                 GameObject gameObject = null;
-                // Only Foe and Friendly have a marker prefab; for any other fraction gameObject
-                // stays null going into Instantiate.
+                // Only Foe and Friendly have a marker prefab; any other fraction gets no marker.
                 switch (this.myFraction)
                 {
                     case Fraction.Foe:
@@ -340,6 +339,8 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
                         gameObject = (ResourceManager.instance.GetResourceItemAsObject("prefabs/markers/ally") as GameObject);
                         break;
                 }
+                if (gameObject == null)
+                    return;
                 GameObject marker = UnityEngine.Object.Instantiate<GameObject>(gameObject, base.transform.position, Quaternion.identity);
                 EnemyNPCMapMarker enemyNPCMapMarker = marker.GetComponent<EnemyNPCMapMarker>();
                 enemyNPCMapMarker.SetupMe(base.gameObject);

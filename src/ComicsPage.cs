@@ -98,6 +98,7 @@ public class ComicsPage : MonoBehaviour {
     }
     public void showFirstLine()
     {
+        currentLine = 0;
         setLabelText(0);
     }
 

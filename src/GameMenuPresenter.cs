@@ -56,8 +56,7 @@ public class GameMenuPresenter : MonoBehaviour, IGameMenuPresenter
 
     public void mainMenuPressed()
     {
-        // Loads build index 0 without restoring the time scale, so a Paused value of 0 carries
-        // into that scene.
+        // Loads build index 0; MainProcessLogic lets time run again when that scene loads.
         AsyncOperation async = SceneManager.LoadSceneAsync(0);
     }
 

@@ -223,8 +223,10 @@ public class MainController : MonoBehaviour
 	public void SetControllerVisibleAndAvailable(string _controlName, bool state)
 	{
 		var controller = GetControllerByName(_controlName);
-		if (controller == null)
+		if (controller == null) {
 			Debug.LogError(_controlName + " not found in " + this, true);
+			return;
+		}
 		controller.gameObject.SetActive(state);
 		Debug.Log("Control "+_controlName+" is " + state);
 	}

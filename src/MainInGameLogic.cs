@@ -62,13 +62,13 @@ public class MainInGameLogic : MonoBehaviour {
 
 		CapInit ();
 		
-		// The weapon ability set comes from an XML resource. If the load fails, the error is only
-		// logged, and r.data is used next.
+		// The weapon ability set comes from an XML resource. If the load fails, the error is
+		// logged and the set stays empty.
 		ResourceManager.ItemResponse r = ResourceManager.instance.GetResource ("config/WeaponsAbilitiesSet", (string msg ) => { 
             Debug.LogError( msg, false);
         });
 		TextAsset t = r.data.GetObject () as TextAsset;
-		mainvariables.weaponAbilitiesSet = MainVariables.WeaponsAbilitiesSet.LoadFromXML (t);
+		mainvariables.weaponAbilitiesSet = t != null ? MainVariables.WeaponsAbilitiesSet.LoadFromXML (t) : new MainVariables.WeaponsAbilitiesSet ();
 		
 		LoadGameData();
 		
@@ -162,9 +162,9 @@ public class MainInGameLogic : MonoBehaviour {
             {
                 mainAchievements.AddOneAchievement(WhatToDoAchievement.CompleteLevelMoreThan80Left);
             }
-            // Elapsed minutes are compared with the current value of the same achievement; it is
-            // normally 0, so this only passes if something set it earlier.
-            if ((Time.time - startLevelTime) / 60 < mainAchievements.GetcurrentAchievementValue(WhatToDoAchievement.CompleteLevelLessThanTime))
+            // Elapsed minutes are compared with the level's target minutes for this achievement.
+            float targetMinutes;
+            if (levelData.targetAchievements.TryGetValue(WhatToDoAchievement.CompleteLevelLessThanTime, out targetMinutes) && (Time.time - startLevelTime) / 60 < targetMinutes)
             {
                 mainAchievements.AddOneAchievement(WhatToDoAchievement.CompleteLevelLessThanTime);
             }
@@ -251,9 +251,10 @@ public class MainInGameLogic : MonoBehaviour {
 		
 		public void SetcurrentAchievementValue (WhatToDoAchievement _item, float value) {
 			DispayItemAchievement(_item);
-			// Completion fires once, on the value that reaches the target.
+			// Completion fires once, on the value that reaches or passes the target.
+			float previous = GetcurrentAchievementValue(_item);
 			if (!currentAchievements.ContainsKey(_item)) currentAchievements.Add( _item , value); else currentAchievements[_item] = value;
-			if (targetAchievements.ContainsKey(_item) && targetAchievements[_item] == currentAchievements[_item]) 
+			if (targetAchievements.ContainsKey(_item) && previous < targetAchievements[_item] && targetAchievements[_item] <= value) 
 				if(OnAchieveComplete!=null)
 					OnAchieveComplete(_item);
 		}

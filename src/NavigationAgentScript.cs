@@ -70,10 +70,16 @@ public class NavigationAgentScript : MonoBehaviour
                 }
             }
             else
+            {
                 agent.speed = settings.speed;
+                warpTimer = -1;
+            }
         }
         else
+        {
             agent.speed = settings.speed;
+            warpTimer = -1;
+        }
 
         // The hunter reads the agent's position as its destination every frame.
         settings.hunter.currentDestinationPosition = this.transform.position;

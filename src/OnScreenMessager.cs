@@ -29,13 +29,14 @@ public class OnScreenMessager : MonoBehaviour {
 		public void OnUpdate (float _deltaTime) {
 			if (mwindowType == MesswindowType.popup) {
 				if (_alphaK > 0) {
-					if (!txtComp.enabled) {
+					if (txtComp != null && !txtComp.enabled) {
 						txtComp.enabled = true;
 					}
 					// _alphaK falls from 1 to 0 over duration seconds; with duration 2 at 60 fps
 					// it drops about 0.0083 per frame.
 					_alphaK -= _deltaTime / duration;
-					txtComp.color = new Color (TextColor.r, TextColor.g, TextColor.b, _alphaK);
+					if (txtComp != null)
+						txtComp.color = new Color (TextColor.r, TextColor.g, TextColor.b, _alphaK);
 				} else {
 
 					if (txtComp != null && txtComp.enabled) {

@@ -643,6 +643,8 @@ public class RootCharacterController : MonoBehaviour {
 		if (possibleHiding == HidingPlaceType.none) {
 			yield break;
 		}
+		// Leaving the zone clears possibleHiding during the wait, so the place type is kept here.
+		HidingPlaceType hidingPlaceType = possibleHiding;
 		bool controllerTurnOn = false;
 		if (myType == CharacterType.Player) {
 			MainController.instance.SetControlActive("FireControl", controllerTurnOn, true);
@@ -692,7 +694,7 @@ public class RootCharacterController : MonoBehaviour {
 				if (shootAnchor == null)
 					Debug.LogError("No shootAnchor in hiding place", false);
 				hideDestinationAnchor = new DestinationAnchor(hideAnchor.transform.position);
-				fireDestinationAnchor = new DestinationAnchor(shootAnchor.transform.position);
+				fireDestinationAnchor = shootAnchor != null ? new DestinationAnchor(shootAnchor.transform.position) : null;
 				destinationAnchor = hideDestinationAnchor;
 				// The current spot is stored on entry so that leaving cover can lerp back to it.
 				normalPositionDestinationAnchor = new DestinationAnchor(transform.position);
@@ -719,7 +721,7 @@ public class RootCharacterController : MonoBehaviour {
 		yield return new WaitForSeconds(1f);
 
 		if (!amIHiding) {
-			ChangeCollider(amIHiding, possibleHiding);
+			ChangeCollider(amIHiding, hidingPlaceType);
 		}
 
 		controllerTurnOn = true;

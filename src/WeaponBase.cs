@@ -140,6 +140,12 @@ public class WeaponBase : MonoBehaviour
 		if (ownerMain.myType == CharacterType.Player && weaponAmmo.allHavingrounds < 1)
 		{
 			weaponState = Weapon.State.Normal;
+			MainController.instance.SetControlActive("Hide", true, outgame: true);
+			MainController.instance.SetControlActive("Aim", true, outgame: true);
+			if (!ownerController.amIHiding)
+				MainController.instance.SetControlActive("Throw", true, outgame: true);
+			MainController.instance.SetControlActive("FireControl", fireContolActiveFlag, outgame: true);
+			MainController.instance.SetControlActive("Reload", true, outgame: true);
 			MainController.instance.SetControlActive("ChangeWeapon", true, outgame: true);
 			if (ownerController.amIaiming)
 			{

@@ -19,9 +19,9 @@ public class ExtrasTests
         TestGame.Run("wait 2");
     }
 
-    static void Swipe()
+    static void Swipe(int fromX = 1500, int toX = 500)
     {
-        TestGame.Run("press Comics/comicsCanvas/scrollSnap 1500 500", "drag Comics/comicsCanvas/scrollSnap 500 500",
+        TestGame.Run("press Comics/comicsCanvas/scrollSnap " + fromX + " 500", "drag Comics/comicsCanvas/scrollSnap " + toX + " 500",
             "release Comics/comicsCanvas/scrollSnap", "wait 0.1");
     }
 
@@ -52,11 +52,16 @@ public class ExtrasTests
         Assert.False(Commands.Find(Pages + "page0/background").GetComponent<Animator>().enabled);
         Assert.True(Commands.Find(Pages + "page1/background").GetComponent<Animator>().enabled);
 
+        Swipe(500, 1500);
+        Assert.Contains("dialog text=\"" + Localization.value("comics1_1", "") + "\"", TestGame.Run("show " + Pages + "page0"));
+        TestGame.Run("click " + Pages + "page0", "wait 0.1");
+        Assert.Contains("dialog text=\"" + Localization.value("comics1_2", "") + "\"", TestGame.Run("show " + Pages + "page0"));
+
         TestGame.Run("click Comics/comicsCanvas/skipButton", "wait 1");
         Assert.Equal(1f, Time.timeScale);
         Assert.NotEqual(foeStood, foe.position);
         Assert.False(Commands.Find("Comics/comicsCanvas").activeSelf);
-        Assert.Equal(new[] { "comics_slide_0", "comics_slide_1", "comics_skip" },
+        Assert.Equal(new[] { "comics_slide_0", "comics_slide_1", "comics_slide_0", "comics_skip" },
             AppMetrica.Instance.Events.Where(e => e.StartsWith("comics")).ToArray());
 
         StartMission1();

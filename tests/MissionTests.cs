@@ -10,10 +10,11 @@ public class MissionTests
 {
     const string Controls = "Main/InGameCanvas/Controlls/";
 
-    static CharacterMain StartMission()
+    static CharacterMain StartMission(int pistolAmmo = 36)
     {
         TestGame.Start();
         GameData gameData = MainProcessLogic.instance.postBox.gameData;
+        gameData.weapons["pistol"].ammo = pistolAmmo;
         gameData.selectedWeapons.AddRange(new[] { "pistol", "uzi", "grenade" });
         gameData.grenadeSelected = 3;
         gameData.setGrenadesAmount();
@@ -124,6 +125,17 @@ public class MissionTests
         Assert.Equal(Weapon.State.Normal, hero.currentWeapon.weaponState);
         Assert.True(MainController.instance.GetControlActive("FireControl"));
         Assert.Contains("text=\"12/24\"", TestGame.Run("show " + Controls + "Reload"));
+    }
+
+    [Fact]
+    public void ReloadWithNoReserveKeepsTheRoundsLeftAndTheControls()
+    {
+        CharacterMain hero = StartMission(pistolAmmo: 5);
+
+        TestGame.Run("press " + Controls + "Reload", "release " + Controls + "Reload", "wait 1.5");
+        Assert.Equal(5, hero.characterWeaponsSet.GetAmmo("gun").rounds);
+        foreach (string control in new[] { "FireControl", "Reload", "Aim", "Throw", "ChangeWeapon" })
+            Assert.True(MainController.instance.GetControlActive(control), control);
     }
 
     [Fact]
