@@ -596,7 +596,7 @@ public class BriefingManager : MonoBehaviour, IInterstitialAdListener, INonSkipp
 			secondaryWeaponAmmoWindow.SetActive (true);
 			secondaryWeaponAmmo.text = weapon.ammo.ToString ();
 			secondaryWaeaponSlot.sprite = weapon.briefingTexture;
-		} else if(weapon.gameObject.name == "pistol" && weapon.gameObject.name == "uzi"){
+		} else if(weapon.gameObject.name == "pistol" || weapon.gameObject.name == "uzi"){
 			secondaryWaeaponSlot.material.color = weaponAvailableColor;
 			getMoreSecondaryWeaponAmmo.gameObject.SetActive (false);
 			secondaryWeaponLock.SetActive (false);

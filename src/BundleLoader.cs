@@ -328,6 +328,7 @@ public class BundleLoader : MonoBehaviour
                     new GameDataFileWork().SaveGameData(gd);
                 }
 
+                bundleVersionNumber = ver;
                 versionTaken = true;
             }
         }

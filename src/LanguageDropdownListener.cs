@@ -31,7 +31,7 @@ public class LanguageDropdownListener : MonoBehaviour {
         }
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         dropdown.onValueChanged.RemoveAllListeners();
     }

@@ -84,7 +84,7 @@ public class LevelSelectionView : MonoBehaviour {
     public void briefingButtonEnable()
     {
         rightPanelHidden = false;
-        if (rightPanelHidden)
+        if (!rightPanelHidden)
         {
             briefingButton.gameObject.SetActive(true);
         }
@@ -93,7 +93,7 @@ public class LevelSelectionView : MonoBehaviour {
     public void briefingButtonDisable()
     {
         rightPanelHidden = true;
-        if (!rightPanelHidden)
+        if (rightPanelHidden)
         {
             briefingButton.gameObject.SetActive(false);
         }

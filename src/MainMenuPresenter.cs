@@ -443,8 +443,8 @@ public class MainMenuPresenter : MonoBehaviour, IRewardedVideoAdListener, IMainM
         Debug.Log(initialResolution.width.ToString());
         Debug.Log(initialResolution.height.ToString());
 
-        midResolution.height = initialResolution.height * 3/2;
-        midResolution.width = initialResolution.width * 3/2;
+        midResolution.height = initialResolution.height * 3/4;
+        midResolution.width = initialResolution.width * 3/4;
 
         lowResolution.height = initialResolution.height / 2;
         lowResolution.width = initialResolution.width / 2;

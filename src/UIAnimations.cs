@@ -179,13 +179,13 @@ public static class UIAnimations
 	 //Loading Fade
     public static void fadeAnimation(GameObject obj)
     {
-        doFade(obj);
+        MainProcessLogic.instance.ExecuteThread(doFade(obj));
 
     }
 
     public static void fadeInAnimation(GameObject obj)
     {
-        doFadeIn(obj);
+        MainProcessLogic.instance.ExecuteThread(doFadeIn(obj));
 
     }
 	
@@ -220,7 +220,8 @@ public static class UIAnimations
             yield return null;
         }
 
-        canvasGroup.interactable = false;
+        // Once faded in, the group takes input again.
+        canvasGroup.interactable = true;
 
         yield return null;
     }

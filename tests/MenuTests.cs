@@ -42,8 +42,9 @@ public class MenuTests
     {
         TestGame.Start();
         MainMenuView view = Object.FindObjectOfType<MainMenuView>();
-        TestGame.Run("click MainMenu/scrollView/settingsButton", "wait 1",
-            "press " + Settings + "qualitySlider 1000 0", "press " + Settings + "resolutionSlider 0 0",
+        TestGame.Run("click MainMenu/scrollView/settingsButton", "wait 1", "press " + Settings + "resolutionSlider 500 0");
+        Assert.Equal(new[] { 1440, 810 }, new[] { Screen.width, Screen.height });
+        TestGame.Run("press " + Settings + "qualitySlider 1000 0", "press " + Settings + "resolutionSlider 0 0",
             "click " + Settings + "shadowsToggle", "press " + Settings + "sensitivitySlider 300 0",
             "press " + Settings + "volumeSlider -300 0",
             "press " + Settings + "soundToggle 0 0", "press " + Settings + "musicToggle 0 0");
@@ -173,9 +174,11 @@ public class MenuTests
             "click " + Map + "map 1500 300", "click " + Map + "map 100 1000");
         for (int i = 1; i <= 8; i++) Assert.False(Active(Map + "levels/level" + i + "/levelSelectedObject"));
         Assert.Equal(0, Saved().getLevelIndex());
+        Assert.False(Active(Map + "rightPanel/briefingButton"));
 
         string map = TestGame.Run("click " + Map + "map 300 300", "wait 1", "show MainMenu/levelSelectionScreen");
         Assert.True(Active(Map + "levels/level1/levelSelectedObject"));
+        Assert.True(Active(Map + "rightPanel/briefingButton"));
         Assert.Contains("level1 sprite=levelFinishedSprite", map);
         Assert.Contains("level5 sprite=levelDisabledSprite", map);
         Assert.Contains("rightPanel state=MainMenu_level_selection_slide_left", map);

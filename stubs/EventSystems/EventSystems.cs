@@ -15,13 +15,15 @@ namespace UnityEngine.EventSystems
         {
             return isActiveAndEnabled;
         }
+
+        protected virtual void OnEnable() { }
     }
 
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
 
-        protected virtual void OnEnable()
+        protected override void OnEnable()
         {
             current = this;
         }

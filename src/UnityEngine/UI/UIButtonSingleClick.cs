@@ -22,8 +22,9 @@ namespace UnityEngine.UI
         }
 
         // when this gameobject enable 
-        public void OnEnable()
+        protected override void OnEnable()
         {
+            base.OnEnable();
             // Disabling the object stops the re-arm coroutine, so canClick is reset here to avoid
             // a stuck button.
             canClick = true;
