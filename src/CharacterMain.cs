@@ -66,7 +66,7 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
 
     public CharacterMain()
     {
-        this.OnDieCharacterEvent = delegate (CharacterMain CharacterMain)
+        this.OnDieCharacterEvent = delegate (CharacterMain character)
         {
         };
         this.myWaveName = string.Empty;
@@ -205,10 +205,10 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
             // hero setup.
             try
             {
-                bl_IndicatorManager component = GameObject.Find("DamageHUD").GetComponent<bl_IndicatorManager>();
-                bl_HudDamageManager component2 = GameObject.Find("DamageHUD").GetComponent<bl_HudDamageManager>();
-                component.SetPlayer(base.transform);
-                component2.SetMaxHealth(this.characterHealth);
+                bl_IndicatorManager indicatorManager = GameObject.Find("DamageHUD").GetComponent<bl_IndicatorManager>();
+                bl_HudDamageManager hudDamageManager = GameObject.Find("DamageHUD").GetComponent<bl_HudDamageManager>();
+                indicatorManager.SetPlayer(base.transform);
+                hudDamageManager.SetMaxHealth(this.characterHealth);
             }
             catch
             {
@@ -220,12 +220,11 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
             base.StartCoroutine(base.GetComponent<RootCharacterController>().WaitTime(0.2f, delegate
             {
                 this.characterWeaponsSet = new Weapon.WeaponResourceSet();
-                Dictionary<string, GameData.Weapon>.KeyCollection keys = MainInGameLogic.GetInstance().cachedGameData.weapons.Keys;
-                foreach (string input in keys)
+                foreach (string menuWeaponName in MainInGameLogic.GetInstance().cachedGameData.weapons.Keys)
                 {
                     Weapon.WeaponResource weaponResource = new Weapon.WeaponResource();
-                    weaponResource.menuWeaponName = input;
-                    weaponResource.inGameWeaponName = DataTransferGateway.WeaponNameTransfer(input, DataTransferGateway.TransferDirection.MenuToGame);
+                    weaponResource.menuWeaponName = menuWeaponName;
+                    weaponResource.inGameWeaponName = DataTransferGateway.WeaponNameTransfer(menuWeaponName, DataTransferGateway.TransferDirection.MenuToGame);
                     weaponResource.type = WeaponBase.GetTypeByWeaponName(weaponResource.menuWeaponName);
                     Weapon.Abilities abilities = MainInGameLogic.GetInstance().mainvariables.weaponAbilitiesSet.GetAbilities(weaponResource.inGameWeaponName, delegate
                     {
@@ -248,31 +247,31 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
                             weaponResource.isAvailable = true;
                         }
                         int clipVol = abilities.clipVol;
-                        int num = Mathf.RoundToInt((float)MainInGameLogic.GetInstance().cachedGameData.weapons[input].ammo);
+                        int ammo = Mathf.RoundToInt(MainInGameLogic.GetInstance().cachedGameData.weapons[menuWeaponName].ammo);
                         // Total ammo is split into a loaded clip and a reserve. Example: clip 30,
                         // ammo 100 gives 30 in the clip and 70 in reserve; ammo 20 gives 20 in the
                         // clip and 0 in reserve.
-                        if (clipVol >= num)
+                        if (clipVol >= ammo)
                         {
-                            weaponResource.rounds = num;
+                            weaponResource.rounds = ammo;
                             weaponResource.allHavingrounds = 0;
                         }
                         else
                         {
                             weaponResource.rounds = clipVol;
-                            weaponResource.allHavingrounds = num - weaponResource.rounds;
+                            weaponResource.allHavingrounds = ammo - weaponResource.rounds;
                         }
                         this.characterWeaponsSet.Add(weaponResource);
                     }
                 }
-                ReloadController component3 = MainController.instance.GetController("Reload").GetComponent<ReloadController>();
+                ReloadController reloadController = MainController.instance.GetController("Reload").GetComponent<ReloadController>();
                 string getResourcePath = "gun";
                 if (this.startNPCWeapon != null)
                 {
                     getResourcePath = this.startNPCWeapon;
                 }
                 getResourcePath = this.cachedCharacterController.GetAvailableWeapon(getResourcePath);
-                base.GetComponent<RootCharacterController>().TakeWeapon(getResourcePath, new Action<int, int>(component3.DisplayRounds));
+                base.GetComponent<RootCharacterController>().TakeWeapon(getResourcePath, new Action<int, int>(reloadController.DisplayRounds));
                 this.GetHealthChanger().Initialize(this.characterHealth);
                 this.InitThrowWeapon();
             }, TimeType.GameTime));
@@ -283,7 +282,7 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
             {
                 Weapon.WeaponResource weaponResource;
                 // Fixed loadout for non-hero characters, independent of what the player bought.
-                Weapon.weaponTypes[] array = new Weapon.weaponTypes[]
+                Weapon.weaponTypes[] npcWeaponTypes = new Weapon.weaponTypes[]
                 {
                             Weapon.weaponTypes.gun,
                             Weapon.weaponTypes.uzi,
@@ -292,13 +291,13 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
                             Weapon.weaponTypes.rocketlauncher
                 };
                 this.characterWeaponsSet = new Weapon.WeaponResourceSet();
-                foreach (Weapon.weaponTypes weaponTypes in array)
+                foreach (Weapon.weaponTypes weaponType in npcWeaponTypes)
                 {
                     weaponResource = new Weapon.WeaponResource();
-                    string input = weaponTypes.ToString().ToLower();
-                    Weapon.Abilities abilities = MainInGameLogic.GetInstance().mainvariables.weaponAbilitiesSet.GetAbilities(input, delegate
+                    string weaponName = weaponType.ToString().ToLower();
+                    Weapon.Abilities abilities = MainInGameLogic.GetInstance().mainvariables.weaponAbilitiesSet.GetAbilities(weaponName, delegate
                     {
-                        Debug.Log("Warning: " + weaponTypes.ToString() + "not found in xml conf data", false, null);
+                        Debug.Log("Warning: " + weaponType.ToString() + "not found in xml conf data", false, null);
                     });
                     if (abilities == null)
                     {
@@ -310,7 +309,7 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
                         weaponResource.isAvailable = true;
                         weaponResource.isBought = true;
                         weaponResource.isHaveAbilities = true;
-                        weaponResource.type = weaponTypes;
+                        weaponResource.type = weaponType;
                         weaponResource.inGameWeaponName = weaponResource.type.ToString();
                         weaponResource.menuWeaponName = DataTransferGateway.WeaponNameTransfer(weaponResource.inGameWeaponName, DataTransferGateway.TransferDirection.GameToMenu);
                         weaponResource.rounds = abilities.clipVol;
@@ -328,22 +327,21 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
                 base.GetComponent<RootCharacterController>().TakeWeapon(getResourcePath, null);
                 this.InitThrowWeapon();
                 base.GetComponent<MobAI>().Initialize();
-                GameObject gameObject = null;
+                GameObject markerPrefab = null;
                 // Only Foe and Friendly have a marker prefab; any other fraction gets no marker.
                 switch (this.myFraction)
                 {
                     case Fraction.Foe:
-                        gameObject = (ResourceManager.instance.GetResourceItemAsObject("prefabs/markers/enemy") as GameObject);
+                        markerPrefab = (ResourceManager.instance.GetResourceItemAsObject("prefabs/markers/enemy") as GameObject);
                         break;
                     case Fraction.Friendly:
-                        gameObject = (ResourceManager.instance.GetResourceItemAsObject("prefabs/markers/ally") as GameObject);
+                        markerPrefab = (ResourceManager.instance.GetResourceItemAsObject("prefabs/markers/ally") as GameObject);
                         break;
                 }
-                if (gameObject == null)
+                if (markerPrefab == null)
                     return;
-                GameObject marker = UnityEngine.Object.Instantiate<GameObject>(gameObject, base.transform.position, Quaternion.identity);
-                EnemyNPCMapMarker enemyNPCMapMarker = marker.GetComponent<EnemyNPCMapMarker>();
-                enemyNPCMapMarker.SetupMe(base.gameObject);
+                GameObject marker = UnityEngine.Object.Instantiate<GameObject>(markerPrefab, base.transform.position, Quaternion.identity);
+                marker.GetComponent<EnemyNPCMapMarker>().SetupMe(base.gameObject);
             }, TimeType.GameTime));
         }
         Dictionary<GameObject, I_ThisObjCanGetDamage> destroyableObjects = MainInGameLogic.GetInstance().mainvariables.destroyableObjects;
@@ -356,22 +354,22 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
     public void InitThrowWeapon()
     {
         string resourcePath = "Throwweapon";
-        GameObject gameObject = ResourceManager.instance.GetResource("weaponprefabs/" + resourcePath, null).data.GetObject() as GameObject;
-        GameObject original = base.transform.SearchHierarchyForChild("weapon_end", true).gameObject;
-        GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject, original.transform, false) as GameObject;
-        base.GetComponent<CharacterMain>().throwWeapon = gameObject2.GetComponent<WeaponBase>();
+        GameObject throwWeaponPrefab = ResourceManager.instance.GetResource("weaponprefabs/" + resourcePath, null).data.GetObject() as GameObject;
+        GameObject weaponAnchor = base.transform.SearchHierarchyForChild("weapon_end", true).gameObject;
+        GameObject throwWeaponObject = UnityEngine.Object.Instantiate(throwWeaponPrefab, weaponAnchor.transform, false);
+        base.GetComponent<CharacterMain>().throwWeapon = throwWeaponObject.GetComponent<WeaponBase>();
         if (this.myType == CharacterType.MainHero)
         {
-            ThrowController component = MainController.instance.GetController("Throw").GetComponent<ThrowController>();
-            if (component == null)
+            ThrowController throwController = MainController.instance.GetController("Throw").GetComponent<ThrowController>();
+            if (throwController == null)
             {
                 Debug.LogError("No ThrowController in scene", false);
             }
-            gameObject2.GetComponent<WeaponBase>().Initialize(base.gameObject, MainInGameLogic.GetInstance().mainvariables.weaponAbilitiesSet.GetAbilities(gameObject.GetComponent<WeaponBase>().weaponName, null), new Action<int, int>(component.DisplayRounds));
+            throwWeaponObject.GetComponent<WeaponBase>().Initialize(base.gameObject, MainInGameLogic.GetInstance().mainvariables.weaponAbilitiesSet.GetAbilities(throwWeaponPrefab.GetComponent<WeaponBase>().weaponName, null), new Action<int, int>(throwController.DisplayRounds));
         }
         else
         {
-            gameObject2.GetComponent<WeaponBase>().Initialize(base.gameObject, MainInGameLogic.GetInstance().mainvariables.weaponAbilitiesSet.GetAbilities(gameObject.GetComponent<WeaponBase>().weaponName, null), null);
+            throwWeaponObject.GetComponent<WeaponBase>().Initialize(base.gameObject, MainInGameLogic.GetInstance().mainvariables.weaponAbilitiesSet.GetAbilities(throwWeaponPrefab.GetComponent<WeaponBase>().weaponName, null), null);
         }
     }
 
@@ -381,19 +379,19 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
     /// </summary>
     private HealthChange GetHealthChanger()
     {
-        Transform transform = GameObject.Find("Main").transform.SearchHierarchyForChild("HealthBar", true);
-        if (transform == null)
+        Transform healthBarTransform = GameObject.Find("Main").transform.SearchHierarchyForChild("HealthBar", true);
+        if (healthBarTransform == null)
         {
             Debug.LogError("No object HealthBar in hierarchy Main", false);
             return null;
         }
-        HealthChange component = transform.GetComponent<HealthChange>();
-        if (component == null)
+        HealthChange healthChanger = healthBarTransform.GetComponent<HealthChange>();
+        if (healthChanger == null)
         {
             Debug.LogError("No requested component in HealthBar", false);
             return null;
         }
-        return component;
+        return healthChanger;
     }
 
     /// <summary>
@@ -411,9 +409,9 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
             {
                 this.characterHealth = this.MaxCharacterHealth / 2f;
             }
-            bl_DamageInfo handler = new bl_DamageInfo(damage);
-            handler.Sender = Sender;
-            bl_DamageDelegate.OnDamageEvent(handler);
+            bl_DamageInfo damageInfo = new bl_DamageInfo(damage);
+            damageInfo.Sender = Sender;
+            bl_DamageDelegate.OnDamageEvent(damageInfo);
             bl_IndicatorUtils.SetIndicator(Sender);
         }
         if (this.myType == CharacterType.MainHero)
@@ -460,15 +458,15 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
             return;
         }
         MainInGameLogic.Achievements mainAchievements = MainInGameLogic.GetInstance().mainAchievements;
-        Explosive component = _sender.GetComponent<Explosive>();
+        Explosive explosive = _sender.GetComponent<Explosive>();
         WeaponBase weaponBase;
-        if (component == null)
+        if (explosive == null)
         {
             weaponBase = _sender.GetComponent<WeaponBase>();
         }
         else
         {
-            weaponBase = component.launcher;
+            weaponBase = explosive.launcher;
         }
         if (weaponBase.ownerType != CharacterType.MainHero)
         {
@@ -497,15 +495,15 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
         }
         // An explosive counts its own victims; the best single-blast count is kept as the
         // multi-kill achievement value.
-        if (component)
+        if (explosive)
         {
-            component.bodyCount++;
+            explosive.bodyCount++;
             MainInGameLogic.WhatToDoAchievement whatToDoAchievement = MainInGameLogic.WhatToDoAchievement.none;
-            if (component.launcher.GetWeaponClassType() == WeaponBase.WeaponClassType.RocketLauncher)
+            if (explosive.launcher.GetWeaponClassType() == WeaponBase.WeaponClassType.RocketLauncher)
             {
                 whatToDoAchievement = MainInGameLogic.WhatToDoAchievement.KillWithRLAtOneTime;
             }
-            if (component.launcher.GetWeaponClassType() == WeaponBase.WeaponClassType.Grenade)
+            if (explosive.launcher.GetWeaponClassType() == WeaponBase.WeaponClassType.Grenade)
             {
                 whatToDoAchievement = MainInGameLogic.WhatToDoAchievement.KillWithGrenadeAtOneTime;
             }
@@ -513,9 +511,9 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
             {
                 Debug.LogError("wrong explosive type", true);
             }
-            if (mainAchievements.GetcurrentAchievementValue(whatToDoAchievement) < (float)component.bodyCount)
+            if (mainAchievements.GetcurrentAchievementValue(whatToDoAchievement) < explosive.bodyCount)
             {
-                mainAchievements.SetcurrentAchievementValue(whatToDoAchievement, (float)component.bodyCount);
+                mainAchievements.SetcurrentAchievementValue(whatToDoAchievement, explosive.bodyCount);
             }
         }
     }
@@ -594,7 +592,7 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
                 return;
             }
             // Fraction of max plus a 0.05 margin; e.g. 50 of 100 gives a scale of 0.55.
-            float num = _newHealth / this.maxHealth * 1f + 0.05f;
+            float fillScale = _newHealth / this.maxHealth * 1f + 0.05f;
             if (_newHealth <= 0f)
             {
                 this.child.transform.localScale = new Vector3(0f, this.child.transform.localScale.y, this.child.transform.localScale.z);
@@ -603,12 +601,12 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
             else
             {
                 this.healthBarObj.gameObject.SetActive(true);
-                this.child.transform.localScale = new Vector3(num, this.child.transform.localScale.y, this.child.transform.localScale.z);
+                this.child.transform.localScale = new Vector3(fillScale, this.child.transform.localScale.y, this.child.transform.localScale.z);
             }
             // Shifts the fill left by half the lost width so it shrinks from one side; scale 0.55
             // moves it by -0.225, clamped to [-1, 0].
-            float num2 = Mathf.Clamp((num - 1f) / 2f, -1f, 0f);
-            Vector3 localPosition = this.startedPosition + new Vector3(num2 * 1f, 0f, 0f);
+            float fillOffset = Mathf.Clamp((fillScale - 1f) / 2f, -1f, 0f);
+            Vector3 localPosition = this.startedPosition + new Vector3(fillOffset * 1f, 0f, 0f);
             this.child.localPosition = localPosition;
         }
 
@@ -622,8 +620,8 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
             {
                 return;
             }
-            Vector3 vector = this.healthBarObj.position - this.cameraTransform.position;
-            Quaternion rotation = Quaternion.LookRotation(vector);
+            Vector3 lookDirection = this.healthBarObj.position - this.cameraTransform.position;
+            Quaternion rotation = Quaternion.LookRotation(lookDirection);
             this.healthBarObj.rotation = rotation;
         }
     }

@@ -8,10 +8,10 @@ public class CompanionAI : MonoBehaviour {
 
     void Start () {
         mobAI = GetComponent<MobAI>();
-        StartCoroutine(SearchForMH());
+        StartCoroutine(SearchForMainHero());
     }
 
-    IEnumerator SearchForMH()
+    IEnumerator SearchForMainHero()
     {
         while (true)
         {

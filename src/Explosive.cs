@@ -77,8 +77,8 @@ public class Explosive : MonoBehaviour {
 	    // placing the effect.
 	    Destroy(gameObject);
 	    
-	    var exp_go = ResourceManager.instance.GetResource("prefabs/explosion1").data.GetObject();
-	    var explosion = (GameObject)Instantiate(exp_go, transform.position, Quaternion.identity);
+	    var explosionPrefab = ResourceManager.instance.GetResource("prefabs/explosion1").data.GetObject();
+	    var explosion = (GameObject)Instantiate(explosionPrefab, transform.position, Quaternion.identity);
 	    explosion.GetComponent<Explosion>().explosiveType = explosiveType;
 	}
 	
@@ -92,12 +92,12 @@ public class Explosive : MonoBehaviour {
 	    
 	    var destObjects = MainInGameLogic.GetInstance().mainvariables.destroyableObjects;
 	    
-	    foreach(GameObject obj in destObjects.Keys)
+	    foreach(GameObject go in destObjects.Keys)
 	    {
-		if ((transform.position - obj.transform.position).magnitude > damageDistance)
+		if ((transform.position - go.transform.position).magnitude > damageDistance)
 		    continue;
 		
-		returndict.Add(obj, destObjects[obj]);
+		returndict.Add(go, destObjects[go]);
 	    }
 	    
 	    return returndict;
@@ -112,11 +112,11 @@ public class Explosive : MonoBehaviour {
 	    
 	    // With damageDistance 7, an object 2 units away gets 7/2*0.25 = 0.875. At 7 units, 0.25 is
 	    // clamped up to 0.5. Closer than about 0.44 units, the factor is clamped to 4.
-	    float lowestDamageDistance = damageDistance / (objCenterOfMass - transform.position).magnitude * 0.25f;
-	    lowestDamageDistance = Mathf.Clamp(lowestDamageDistance, 0.5f, 4);
+	    float forceFactor = damageDistance / (objCenterOfMass - transform.position).magnitude * 0.25f;
+	    forceFactor = Mathf.Clamp(forceFactor, 0.5f, 4);
 	    // Velocity is replaced, not added, so earlier motion is discarded. An object exactly at
 	    // the centre gets a zero direction and is not pushed.
-	    rigid.velocity = direction*explosion_force* lowestDamageDistance;
+	    rigid.velocity = direction*explosion_force* forceFactor;
 	}
 	protected void AddDamageToObj(I_ThisObjCanGetDamage _obj)
 	{

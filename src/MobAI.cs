@@ -339,9 +339,7 @@ public class MobAI : MonoBehaviour
                         zDirection = Mathf.Sign(localizedDestination.z);
                     }
 
-                    Vector2 normalizedVector = new Vector2(xDirection, zDirection);
-
-                    moveVector = normalizedVector;
+                    moveVector = new Vector2(xDirection, zDirection);
                 }
 
             }
@@ -612,17 +610,17 @@ public class MobAI : MonoBehaviour
                 return;
             }
 
-            Vector3 persHeight = Vector3.up * 1.7f / 2f;
+            Vector3 halfHeight = Vector3.up * 1.7f / 2f;
             // Jitter spreads the sample point over a small box around the target's upper body.
             // Repeated casts therefore probe different lines past partial cover.
             Vector3 randomVector = new Vector3(Random.Range(-0.3f, 0.3f), Random.Range(0.0f, 0.6f), Random.Range(-0.3f, 0.3f));
-            Vector3 aimpoint = target.position + randomVector + persHeight;
+            Vector3 aimpoint = target.position + randomVector + halfHeight;
 
-            Vector3 direction = (aimpoint - hunter.position) - persHeight * 1.7f;
+            Vector3 direction = (aimpoint - hunter.position) - halfHeight * 1.7f;
 
             // The origin is pushed one unit along the direction so the ray starts outside the
             // hunter's own collider and does not hit it first.
-            Ray ray = new Ray(hunter.position + persHeight * 1.7f + direction.normalized, direction);
+            Ray ray = new Ray(hunter.position + halfHeight * 1.7f + direction.normalized, direction);
 
             if (RayCaster)
             {

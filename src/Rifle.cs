@@ -6,8 +6,7 @@ public class Rifle : WeaponBase
     {
         base.ShootProcess(Shooter);
         // With shotSpeed 4 the pause timer becomes 0.25 s before the next shot.
-        float stopper = 1 / weaponAbilities.shotSpeed;
-        lastActionPauseDecrementTimer = stopper;
+        lastActionPauseDecrementTimer = 1 / weaponAbilities.shotSpeed;
         lastFireTime = Time.time;
         ShootRay(Shooter);
         AmmoDecrement();

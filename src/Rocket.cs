@@ -51,19 +51,19 @@ public class Rocket : Explosive {
 	/// </summary>
 	private bool CheckForwardRay()
 	{
-            var myray = new Ray(transform.position, transform.forward);
+            var forwardRay = new Ray(transform.position, transform.forward);
 	    
-	    var array = Physics.RaycastAll(myray, myray.direction.magnitude);
-	    var dict  = MainInGameLogic.GetInstance().mainvariables.destroyableObjects;
-	    foreach(var hit in array)
+	    var hits = Physics.RaycastAll(forwardRay, forwardRay.direction.magnitude);
+	    var destroyableObjects  = MainInGameLogic.GetInstance().mainvariables.destroyableObjects;
+	    foreach(var hit in hits)
 	    {
-		var hittedGO = hit.collider.gameObject;
-		if (hittedGO.GetComponent<I_ThisObjCanGetDamage>() == null) 
+		var hitObject = hit.collider.gameObject;
+		if (hitObject.GetComponent<I_ThisObjCanGetDamage>() == null) 
 		    return true;
 		// Every collider with I_ThisObjCanGetDamage must be a key in destroyableObjects, or this
 		// lookup throws.
-		Fraction Receiver = dict[hittedGO].GetMyFraction();
-		if (fraction!= Receiver)
+		Fraction receiverFraction = destroyableObjects[hitObject].GetMyFraction();
+		if (fraction!= receiverFraction)
 		    return true;
 	    }
 	    

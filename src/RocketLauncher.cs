@@ -5,21 +5,20 @@ public class RocketLauncher : WeaponBase {
 	{
 		base.ShootProcess(Shooter);
 		// The pause before the next shot is 1/shotSpeed seconds, e.g. 0.5 s for a shotSpeed of 2.
-		float stopper = 1/weaponAbilities.shotSpeed;
-		lastActionPauseDecrementTimer = stopper;
+		lastActionPauseDecrementTimer = 1/weaponAbilities.shotSpeed;
 		
 		lastFireTime = Time.time;
 		// The rocket spawns at the origin of the accuracy-adjusted ray. StartMotion turns it to
 		// face that ray.
-		var rayray = ReturnFireRayWithAccuracy(Shooter.GetFireRay(), GetAccuracy());
-		UnityEngine.Debug.DrawRay(rayray.origin, rayray.direction.normalized*5, Color.white, 3);
+		var fireRay = ReturnFireRayWithAccuracy(Shooter.GetFireRay(), GetAccuracy());
+		UnityEngine.Debug.DrawRay(fireRay.origin, fireRay.direction.normalized*5, Color.white, 3);
 		object prefab = ResourceManager.instance.GetResource("weaponprefabs/rocket").data.GetObject();
-		var go = Instantiate (prefab as GameObject, rayray.origin, Quaternion.identity) as GameObject;
+		var rocket = Instantiate (prefab as GameObject, fireRay.origin, Quaternion.identity);
 		
-		var boom = go.GetComponent<Explosive>();
+		var explosive = rocket.GetComponent<Explosive>();
 		
 		// Shooter velocity is passed, but only Grenade adds it. Rocket ignores it.
-		boom.StartMotion(rayray, weaponAbilities.damage, ownerMain.GetMyFraction(), ownerMain.GetComponent<RootCharacterController>().GetCalulatedVelocity(), ownerType, this);
+		explosive.StartMotion(fireRay, weaponAbilities.damage, ownerMain.GetMyFraction(), ownerMain.GetComponent<RootCharacterController>().GetCalulatedVelocity(), ownerType, this);
 		AmmoDecrement();
 	}
 

@@ -179,18 +179,17 @@ public class RootCharacterController : MonoBehaviour {
 		// This is the signed yaw from the body's facing to the anchor's facing. Euler angles come
 		// back in 0..360, so values above 180 are folded into -180..180 to choose the shorter
 		// turn. For example, 350 becomes -10 and the body turns left.
-		float a = Quaternion.FromToRotation(transform.forward, directionAnchor.forward).eulerAngles.y;
-		a = a > 180 ? a - MAXDEGREES : a;
-		float angle = Vector3.Angle(directionAnchor.forward, transform.forward);
+		float yawToAnchor = Quaternion.FromToRotation(transform.forward, directionAnchor.forward).eulerAngles.y;
+		yawToAnchor = yawToAnchor > 180 ? yawToAnchor - MAXDEGREES : yawToAnchor;
 		// The body turns by at most one fixed step per physics tick. Once the remaining angle is
 		// inside that step, it snaps by the exact remainder so it doesn't overshoot and jitter.
 		// Example: rotateSpeed 180 with a 0.02 s step gives 3.6 degrees per tick.
 		if (Vector3.Angle(directionAnchor.forward, transform.forward) > rotateStep) {
-			Quaternion newRotation = transform.rotation * Quaternion.Euler(new Vector3(0f, Mathf.Sign(a) * rotateSpeed * Time.fixedDeltaTime, 0f));
+			Quaternion newRotation = transform.rotation * Quaternion.Euler(new Vector3(0f, Mathf.Sign(yawToAnchor) * rotateSpeed * Time.fixedDeltaTime, 0f));
 			RotateWithPhysics(newRotation);
 		}
 		else {
-			Quaternion newRotation = transform.rotation * Quaternion.Euler(new Vector3(0f, a, 0f));
+			Quaternion newRotation = transform.rotation * Quaternion.Euler(new Vector3(0f, yawToAnchor, 0f));
 			RotateWithPhysics(newRotation);
 		}
 	}
@@ -495,7 +494,7 @@ public class RootCharacterController : MonoBehaviour {
 		// The new weapon is parented under the hand bone named "weapon_end" with local coordinates
 		// kept, so the prefab's own offset defines its grip.
 		GameObject weaponAnchor = transform.SearchHierarchyForChild("weapon_end").gameObject;
-		GameObject weapon = Instantiate(_weaponPrefab, weaponAnchor.transform, false) as GameObject;
+		GameObject weapon = Instantiate(_weaponPrefab, weaponAnchor.transform, false);
 
 		GetComponent<CharacterMain>().currentWeapon = weapon.GetComponent<WeaponBase>();
 
@@ -875,7 +874,7 @@ public class RootCharacterController : MonoBehaviour {
 	GameObject BornLoot(string lootName) {
 		string fullPathName = "prefabs/loot/" + lootName;
 		GameObject prefab = ResourceManager.instance.GetResourceItemAsObject(fullPathName) as GameObject;
-		GameObject loot = Instantiate(prefab, transform.position + Vector3.up * 1.4f, Quaternion.identity) as GameObject;
+		GameObject loot = Instantiate(prefab, transform.position + Vector3.up * 1.4f, Quaternion.identity);
 		MainInGameLogic.GetInstance().lootManager.AddLootItem(loot);
 		return loot;
 	}

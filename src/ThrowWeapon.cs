@@ -33,22 +33,21 @@ public class ThrowWeapon : WeaponBase {
 	
 	protected void Throw(RootCharacterController Shooter)
 	{
-        float stopper = 1 / weaponAbilities.shotSpeed;
-        lastActionPauseDecrementTimer = stopper;
+        lastActionPauseDecrementTimer = 1 / weaponAbilities.shotSpeed;
 
         lastFireTime = Time.time;
-        var rayray = ReturnFireRayWithAccuracy(Shooter.GetFireRay(), GetAccuracy());
+        var fireRay = ReturnFireRayWithAccuracy(Shooter.GetFireRay(), GetAccuracy());
         // Starts from the weapon's position rather than the aim ray's origin. The aimed direction
         // is rotated by -30 on the first angle.
-        var throwRay = new Ray(gameObject.transform.position, rayray.direction.RotateByAngles(new Vector2(-30f, 0)));
+        var throwRay = new Ray(gameObject.transform.position, fireRay.direction.RotateByAngles(new Vector2(-30f, 0)));
         UnityEngine.Debug.DrawRay(gameObject.transform.position, throwRay.direction.normalized*5, Color.white, 3);
         var prefab = ResourceManager.instance.GetResource("weaponprefabs/grenade").data.GetObject();
-        var go = Instantiate (prefab as GameObject, throwRay.origin, Quaternion.identity) as GameObject;
+        var grenade = Instantiate (prefab as GameObject, throwRay.origin, Quaternion.identity);
         
-        var boom = go.GetComponent<Explosive>();
+        var explosive = grenade.GetComponent<Explosive>();
         
         // The thrower's velocity is added to the grenade's launch speed.
-        boom.StartMotion(throwRay, weaponAbilities.damage, ownerMain.GetMyFraction(), ownerMain.GetComponent<RootCharacterController>().GetCalulatedVelocity(), ownerType, this);
+        explosive.StartMotion(throwRay, weaponAbilities.damage, ownerMain.GetMyFraction(), ownerMain.GetComponent<RootCharacterController>().GetCalulatedVelocity(), ownerType, this);
         AmmoDecrement();
 	}
 	
@@ -59,11 +58,11 @@ public class ThrowWeapon : WeaponBase {
 	/// </summary>
 	public override void Reload()
 	{
-	    Weapon.WeaponResource ammoo = ownerMain.characterWeaponsSet.GetAmmo(weaponName);
-	    if (ammoo.allHavingrounds > 0)
+	    Weapon.WeaponResource ammo = ownerMain.characterWeaponsSet.GetAmmo(weaponName);
+	    if (ammo.allHavingrounds > 0)
 	    {
-		ammoo.rounds = 1;
-		ammoo.allHavingrounds --;
+		ammo.rounds = 1;
+		ammo.allHavingrounds --;
 	    }
 	}
 }

@@ -225,7 +225,7 @@ public class WeaponBase : MonoBehaviour
 				cachedWeaponFirePoint = transform.SearchHierarchyForChild( "firepoint" , true ).gameObject;
 				owner.GetComponent<AnimationController>().OnLateUpdate+=OnAnimatorLateUpdate;
 
-				lerpedFirePoint = (GameObject) GameObject.Instantiate(cachedWeaponFirePoint, cachedWeaponFirePoint.transform.position, cachedWeaponFirePoint.transform.rotation);
+				lerpedFirePoint = GameObject.Instantiate(cachedWeaponFirePoint, cachedWeaponFirePoint.transform.position, cachedWeaponFirePoint.transform.rotation);
 				lerpedFirePoint.name = "LFP_" + weaponName + "_" + owner.name;
 			}catch{
 				Debug.LogError("Can't find firepoint in weapon " + weaponName, false);
@@ -285,7 +285,7 @@ public class WeaponBase : MonoBehaviour
 		StartCoroutine( 
 			Extensions.WaitTime(this, 0.05f, () => {
 			if (lerpedFirePoint != null) {
-				var go = (GameObject)Instantiate(prefab, lerpedFirePoint.transform.position, lerpedFirePoint.transform.rotation);
+				var go = Instantiate(prefab, lerpedFirePoint.transform.position, lerpedFirePoint.transform.rotation);
 				go.transform.parent = lerpedFirePoint.transform;
 				Destroy(go, 2);
 				}}, TimeType.GameTime )
@@ -313,7 +313,6 @@ public class WeaponBase : MonoBehaviour
 
 	public void ShootRay(RootCharacterController Shooter)
 	{
-		GameObject collider = null;
 		Ray ray = ReturnFireRayWithAccuracy(Shooter.GetFireRay(), GetAccuracy());
 		// Range is 200 units. With no hit, the default RaycastHit has a null collider.
 		RaycastHit hitInfo = GetNearestHitInfoRaycast(ray, 200);
@@ -348,8 +347,6 @@ public class WeaponBase : MonoBehaviour
 			float bodyDamageCoef = 1f;
 
 			//Hit
-			collider = hitInfo.collider.gameObject;
-
 			if (shotResult.hitBodyPart.ToLower() == "headcollider")	//если мы попали в голову  
 			{
 				// Headshots do three times the damage, e.g. 20 becomes 60. The headshot flag
@@ -457,21 +454,21 @@ public class WeaponBase : MonoBehaviour
 
 	private bool IgnoreThisObject(GameObject _go)
 	{
-		I_ThisObjCanGetDamage getDamageComponent = _go.GetComponent<I_ThisObjCanGetDamage>();
+		I_ThisObjCanGetDamage targetDamageComponent = _go.GetComponent<I_ThisObjCanGetDamage>();
 
 		// Objects that cannot take damage are never skipped.
-		if (getDamageComponent == null)
+		if (targetDamageComponent == null)
 		{
 			return false;
 		}
 
-		I_ThisObjCanGetDamage gotDamageComponent = owner.GetComponent<I_ThisObjCanGetDamage>();
+		I_ThisObjCanGetDamage ownerDamageComponent = owner.GetComponent<I_ThisObjCanGetDamage>();
 
-		if (gotDamageComponent == null) {
+		if (ownerDamageComponent == null) {
 			Debug.LogError ("Can't Find owner GetDamage component " + owner.name, true);
 		}
 
-		if (owner.GetComponent<I_ThisObjCanGetDamage>().GetMyFraction() == getDamageComponent.GetMyFraction())
+		if (owner.GetComponent<I_ThisObjCanGetDamage>().GetMyFraction() == targetDamageComponent.GetMyFraction())
 		{
 			return true;
 		}
@@ -493,7 +490,7 @@ public class WeaponBase : MonoBehaviour
 	public static Weapon.weaponTypes GetTypeByWeaponName(string menuWeaponName)
 	{
 
-		Dictionary<string, Weapon.weaponTypes> wsd = new Dictionary<string, Weapon.weaponTypes>(){
+		Dictionary<string, Weapon.weaponTypes> weaponTypeByMenuName = new Dictionary<string, Weapon.weaponTypes>(){
 			{"pistol", Weapon.weaponTypes.gun},
 			{"silencer", Weapon.weaponTypes.silencer},
 			{"tes9", Weapon.weaponTypes.tes9},
@@ -509,7 +506,7 @@ public class WeaponBase : MonoBehaviour
 		// A name missing from the table throws. The exception is caught and the name is logged as
 		// none.
 		try{
-			weaponType = wsd[menuWeaponName];
+			weaponType = weaponTypeByMenuName[menuWeaponName];
 		} catch {
 			weaponType = Weapon.weaponTypes.none;
 		}
