@@ -425,8 +425,8 @@ public class AIMissionManager
 
         foreach (GameObject otherObject in MainInGameLogic.GetInstance().mainvariables.HideZones.Keys)
         {
-            Fraction f = MainInGameLogic.GetInstance().mainvariables.HideZones[otherObject].allowedFraction;
-            if (f != Fraction.All && f != myCharacterMain.GetMyFraction())
+            Fraction allowedFraction = MainInGameLogic.GetInstance().mainvariables.HideZones[otherObject].allowedFraction;
+            if (allowedFraction != Fraction.All && allowedFraction != myCharacterMain.GetMyFraction())
             {
                 continue;
             }
@@ -444,8 +444,8 @@ public class AIMissionManager
             if (Extensions.Distance(_nearestEnemy, otherObject) < minDist)
             {
                 Vector3 hideZoneDirection = myAI.aimTarget.position - otherObject.transform.position;
-                Vector3 hideZonePosition = MainInGameLogic.GetInstance().mainvariables.HideZones[otherObject].thisHZdirection;
-                float angle = Vector3.Angle(hideZoneDirection, hideZonePosition);
+                Vector3 hideZoneFacing = MainInGameLogic.GetInstance().mainvariables.HideZones[otherObject].thisHZdirection;
+                float angle = Vector3.Angle(hideZoneDirection, hideZoneFacing);
                 if (angle < 30)
                 {
                     hideZonesInSense.Add(otherObject, MainInGameLogic.GetInstance().mainvariables.HideZones[otherObject]);
@@ -547,8 +547,8 @@ public class AIMissionManager
     {
 
         Vector3 hideZoneDirection = myAI.aimTarget.position - myAI.transform.position;
-        Vector3 hideZonePosition = _goHideZone.GetComponent<HideZone>().thisHZdirection;
-        float angle = Vector3.Angle(hideZoneDirection, hideZonePosition);
+        Vector3 hideZoneFacing = _goHideZone.GetComponent<HideZone>().thisHZdirection;
+        float angle = Vector3.Angle(hideZoneDirection, hideZoneFacing);
         UnityEngine.Debug.DrawRay(myAI.transform.position, hideZoneDirection, Color.yellow, 1);
         if (angle > 40)
         {

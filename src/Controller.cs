@@ -121,19 +121,19 @@ public class Controller : MonoBehaviour,IPointerDownHandler, IDragHandler, IPoin
 			return;
 		}
 		//if sprite has been loaded -> success
-		var temp = ResourceManager.instance.GetResource(resourceRootName + "/enabled");
+		var response = ResourceManager.instance.GetResource(resourceRootName + "/enabled");
 		// A failed load is only logged; the sprite below may then end up null.
-		if (temp.responseType != ResourceManager.ItemResponse.ResponseType.success)
+		if (response.responseType != ResourceManager.ItemResponse.ResponseType.success)
 		{
-			Debug.LogError(temp.errMsg, true);
+			Debug.LogError(response.errMsg, true);
 		}
-		normalSprite = GetSpriteFromResourceResponse(temp);
-		temp = ResourceManager.instance.GetResource(resourceRootName + "/disabled");
-		if (temp.responseType != ResourceManager.ItemResponse.ResponseType.success)
+		normalSprite = GetSpriteFromResourceResponse(response);
+		response = ResourceManager.instance.GetResource(resourceRootName + "/disabled");
+		if (response.responseType != ResourceManager.ItemResponse.ResponseType.success)
 		{
-			Debug.LogError(temp.errMsg, true);
+			Debug.LogError(response.errMsg, true);
 		}
-		inactiveSprite = GetSpriteFromResourceResponse(temp);
+		inactiveSprite = GetSpriteFromResourceResponse(response);
 		// Reapplies the current state so the image shows the newly loaded sprite at once.
 		SetEnabled(enabledState);
 	}
@@ -143,20 +143,20 @@ public class Controller : MonoBehaviour,IPointerDownHandler, IDragHandler, IPoin
 	/// <param name="response"> Response from resources, that contain some gameObject. It might be sprite or texture2d</param>
 	protected Sprite GetSpriteFromResourceResponse(ResourceManager.ItemResponse response)
 	{
-		Sprite temp;
+		Sprite sprite;
 		// Textures are wrapped into a sprite covering the whole image, pivot at the centre, 100
 		// pixels per unit.
 		if (response.resourceType == typeof(Texture2D))
 		{
-			Texture2D _spriteTexture = response.data.GetObject() as Texture2D;
+			Texture2D texture = response.data.GetObject() as Texture2D;
 			// Assuming the pixels per unit for the sprite is 100...
-			temp = Sprite.Create(_spriteTexture, new Rect(0.0f, 0.0f, _spriteTexture.width, _spriteTexture.height), new Vector2(0.5f, 0.5f), 100.0f);
+			sprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100.0f);
 		}
 		else
 		{
-			temp = response.data.GetObject() as Sprite;
+			sprite = response.data.GetObject() as Sprite;
 		}
-		return temp;
+		return sprite;
 	}
 	protected virtual void DebugLoadImage(string _resourceName)
 	{

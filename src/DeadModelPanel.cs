@@ -25,8 +25,7 @@ public class DeadModelPanel : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        RectTransform thisRect = this.GetComponent<RectTransform>();
-        thisRect.localScale = Vector3.one;
+        this.GetComponent<RectTransform>().localScale = Vector3.one;
     }
 
     // Update is called once per frame
@@ -79,8 +78,8 @@ public class DeadModelPanel : MonoBehaviour
             // Controls come back after the same 0.5 s as the closing animation.
             this.StartCoroutine(Extensions.WaitTime(MainProcessLogic.instance, scaleTime, () =>
             {
-                var service = new Service.InGameControls();
-                service.TurnGameControlls(true);
+                var controls = new Service.InGameControls();
+                controls.TurnGameControlls(true);
             }, TimeType.RealTime));
         }
     }
@@ -194,16 +193,16 @@ public class DeadModelPanel : MonoBehaviour
         Weapon.WeaponResourceSet playerWeaponsSet = playerCharacterMain.characterWeaponsSet;
         MainVariables.WeaponsAbilitiesSet weaponsAbilities = inGameLogic.mainvariables.weaponAbilitiesSet;
 
-        foreach (var c in playerWeaponsSet.weaponResources)
+        foreach (var weaponResource in playerWeaponsSet.weaponResources)
         {
-            if (!c.IsWeaponCanBeUsed())
+            if (!weaponResource.IsWeaponCanBeUsed())
             {
                 continue;
             }
-            int clipForRounds = weaponsAbilities.GetAbilities(c.inGameWeaponName).clipVol;
+            int clipForRounds = weaponsAbilities.GetAbilities(weaponResource.inGameWeaponName).clipVol;
             // Hard revive adds five clips of reserve to every usable weapon, e.g. clip 12 gives 60
             // rounds.
-            c.allHavingrounds += clipForRounds * 5;
+            weaponResource.allHavingrounds += clipForRounds * 5;
         }
 
         MainController.instance.RenewRoundsDiplaying();
@@ -224,20 +223,20 @@ public class DeadModelPanel : MonoBehaviour
         Weapon.WeaponResourceSet playerWeaponsSet = playerCharacterMain.characterWeaponsSet;
         MainVariables.WeaponsAbilitiesSet weaponsAbilities = inGameLogic.mainvariables.weaponAbilitiesSet;
 
-        foreach (var c in playerWeaponsSet.weaponResources)
+        foreach (var weaponResource in playerWeaponsSet.weaponResources)
         {
-            if (!c.IsWeaponCanBeUsed())
+            if (!weaponResource.IsWeaponCanBeUsed())
             {
                 continue;
             }
 
             // Soft revive skips Special weapons and adds only two clips each, e.g. clip 12 gives
             // 24.
-            if (weaponsAbilities.GetAbilities(c.inGameWeaponName).weaponType == Weapon.WeaponSpecType.Special)
+            if (weaponsAbilities.GetAbilities(weaponResource.inGameWeaponName).weaponType == Weapon.WeaponSpecType.Special)
                 continue;
 
-            int clipForRounds = weaponsAbilities.GetAbilities(c.inGameWeaponName).clipVol;
-            c.allHavingrounds += clipForRounds * 2;
+            int clipForRounds = weaponsAbilities.GetAbilities(weaponResource.inGameWeaponName).clipVol;
+            weaponResource.allHavingrounds += clipForRounds * 2;
         }
 
         MainController.instance.RenewRoundsDiplaying();

@@ -151,8 +151,7 @@ public class EventManager : MonoBehaviour
 	bool NPCDeath(UnityEngine.Object _object)
 	{
 		// Any object that is not a GameObject arrives as null in the counter.
-		GameObject _go = _object as GameObject;
-		npcBodyCounter.OnNPCDeath(_go);
+		npcBodyCounter.OnNPCDeath(_object as GameObject);
 		return true;
 	}
 

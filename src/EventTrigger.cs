@@ -56,24 +56,22 @@ public class EventTrigger : MonoBehaviour
         // Timed triggers ignore contact altogether.
         if (timer > 0) return;
 
-        I_GetObjectTriggerType ntt = c.GetComponent<I_GetObjectTriggerType>();
+        I_GetObjectTriggerType triggerTypeSource = c.GetComponent<I_GetObjectTriggerType>();
         // Objects that report a trigger type are matched on that type only and are never checked
         // by fraction.
-        if (ntt != null)
+        if (triggerTypeSource != null)
         {
-            if (ntt.GetTriggerType() == targetTriggerType)
+            if (triggerTypeSource.GetTriggerType() == targetTriggerType)
             {
                 Activation();
             }
         }
         else
         {
-            CharacterMain ei = c.GetComponent<CharacterMain>();
-            if (!ei) return;
+            CharacterMain character = c.GetComponent<CharacterMain>();
+            if (!character) return;
 
-            Fraction _fraction = ei.GetMyFraction();
-
-            if (fraction == _fraction)
+            if (fraction == character.GetMyFraction())
             {
                 Activation();
             }

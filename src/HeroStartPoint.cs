@@ -54,10 +54,9 @@ public class HeroStartPoint : MonoBehaviour
     /// </summary>
     public GameObject BornMainHero()
     {
-        Object prefClone = ResourceManager.instance.GetResourceItemAsObject("Prefabs/Character/MainHero");
+        Object prefab = ResourceManager.instance.GetResourceItemAsObject("Prefabs/Character/MainHero");
 
-        GameObject cleanPref = GameObject.Instantiate(prefClone, transform.position, Quaternion.identity) as GameObject;
-        return cleanPref;
+        return GameObject.Instantiate(prefab, transform.position, Quaternion.identity) as GameObject;
     }
 
     public bool IsThisPointInFov(RootCharacterController _playerController)

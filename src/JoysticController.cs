@@ -98,8 +98,8 @@ public class JoysticController : Controller
 	{
 		var relativePos = GetRelativePosFromScreenPos(joystickAfreaRectTransform, _data.position);	//новая позиция джойстика в процентах
 		// Converts from corner-based to centre-based coordinates before placing the body.
-		Vector2 ChangedPos = new Vector2(relativePos.x-joystickAfreaRectTransform.rect.width /2, relativePos.y - joystickAfreaRectTransform.rect.height /2 );
-		joystickBody.SetPositionOfPivot(ChangedPos);
+		Vector2 centredPos = new Vector2(relativePos.x-joystickAfreaRectTransform.rect.width /2, relativePos.y - joystickAfreaRectTransform.rect.height /2 );
+		joystickBody.SetPositionOfPivot(centredPos);
 		
 	}
 	Vector2 GetRelativePositionFromWorldToLocal(RectTransform _transform)

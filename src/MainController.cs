@@ -131,8 +131,7 @@ public class MainController : MonoBehaviour
 	GameObject GetFollowCameraAnchor(GameObject _go, bool _cameraAiming)
 	{
 		// The aiming flag is passed in but not used; the normal camera anchor is always chosen.
-		GameObject result = _go.GetComponent<RootCharacterController>().GetAnchor().FindChild("NormalCameraPosition").gameObject;
-		return result;
+		return _go.GetComponent<RootCharacterController>().GetAnchor().FindChild("NormalCameraPosition").gameObject;
 	}
 	public GameObject GetPlayerCamera()
 	{
@@ -140,8 +139,7 @@ public class MainController : MonoBehaviour
 	}
 	GameObject FindPlayerCamera()
 	{
-		GameObject result = GameObject.Find("CameraMain");
-		return result;
+		return GameObject.Find("CameraMain");
 	}
 
 	Transform GetJoystic()
@@ -164,12 +162,12 @@ public class MainController : MonoBehaviour
 
 	void ChangeAimMode(PlayerCharacterController _playerController)
 	{
-		bool _st = _playerController.playerAiming;
-		_playerController.playerAiming = !_st;
+		bool wasAiming = _playerController.playerAiming;
+		_playerController.playerAiming = !wasAiming;
 		// The joystick takes the old aim flag: aiming on hides it, aiming off shows it, unless the
 		// player is hiding.
 		if (!_playerController.amIHiding)
-			TurnJoystic(_st);
+			TurnJoystic(wasAiming);
 
 		// Rebuilds the camera so the field of view follows the new aim state.
 		GetPlayerContollerHandlerAndSetupTheCamera(MainProcessLogic.GetPlayer(false));
@@ -183,8 +181,8 @@ public class MainController : MonoBehaviour
 		var parent = this.transform.FindChild("InGameCanvas/Controlls");
 		for (int i = 0; i < parent.childCount; i++)
 		{
-			string temp = parent.GetChild(i).name.ToLower();
-			if (_controlName.ToLower() == temp)
+			string childName = parent.GetChild(i).name.ToLower();
+			if (_controlName.ToLower() == childName)
 			{
 				return parent.GetChild(i).gameObject;
 			}
@@ -193,10 +191,10 @@ public class MainController : MonoBehaviour
 	}
 	public bool GetControlActive(string _controlName)
 	{
-		Controller c = GetControllerByName(_controlName);
-		if (c != null)
+		Controller controller = GetControllerByName(_controlName);
+		if (controller != null)
 		{
-			return c.GetEnabled();
+			return controller.GetEnabled();
 		}
 		else
 		{
@@ -208,10 +206,10 @@ public class MainController : MonoBehaviour
 	public Controller GetControllerByName(string _controlName)
 	{
 		var parent = this.transform.FindChild("InGameCanvas/Controlls");
-		var _tr = parent.SearchHierarchyForChild(_controlName);
-		if (_tr != null)
+		var controlTransform = parent.SearchHierarchyForChild(_controlName);
+		if (controlTransform != null)
 		{
-			return _tr.GetComponent<Controller>();
+			return controlTransform.GetComponent<Controller>();
 		}
 		Debug.LogError("No such controller " + _controlName);
 		return null;
@@ -249,11 +247,10 @@ public class MainController : MonoBehaviour
 		var parent = this.transform.FindChild("InGameCanvas/Controlls");
 		try
 		{
-			Controller temp_controller = GetControllerByName(_controlName);
-			string par_name = temp_controller.gameObject.name.ToLower();
-			if (par_name == "joystickarea")
+			Controller controller = GetControllerByName(_controlName);
+			if (controller.gameObject.name.ToLower() == "joystickarea")
 				ControllerValueChange(ControllerType.JoysticPosition, Vector2.zero);			//clean up current joystick position
-			temp_controller.SetEnabled(_state);
+			controller.SetEnabled(_state);
 			result++;
 		}
 		catch

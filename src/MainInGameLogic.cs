@@ -64,18 +64,18 @@ public class MainInGameLogic : MonoBehaviour {
 		
 		// The weapon ability set comes from an XML resource. If the load fails, the error is
 		// logged and the set stays empty.
-		ResourceManager.ItemResponse r = ResourceManager.instance.GetResource ("config/WeaponsAbilitiesSet", (string msg ) => { 
+		ResourceManager.ItemResponse response = ResourceManager.instance.GetResource ("config/WeaponsAbilitiesSet", (string msg ) => { 
             Debug.LogError( msg, false);
         });
-		TextAsset t = r.data.GetObject () as TextAsset;
-		mainvariables.weaponAbilitiesSet = t != null ? MainVariables.WeaponsAbilitiesSet.LoadFromXML (t) : new MainVariables.WeaponsAbilitiesSet ();
+		TextAsset abilitiesAsset = response.data.GetObject () as TextAsset;
+		mainvariables.weaponAbilitiesSet = abilitiesAsset != null ? MainVariables.WeaponsAbilitiesSet.LoadFromXML (abilitiesAsset) : new MainVariables.WeaponsAbilitiesSet ();
 		
 		LoadGameData();
 		
-		InGameControls b = new InGameControls();
-		b.TurnGameControlls(true);
+		InGameControls controls = new InGameControls();
+		controls.TurnGameControlls(true);
 		
-		b.TurnOffAllNonPlayablePanels();
+		controls.TurnOffAllNonPlayablePanels();
 		
 		
 		StartAfterInitialize();
@@ -139,7 +139,7 @@ public class MainInGameLogic : MonoBehaviour {
 		GameObject prefab = ResourceManager.instance.GetResourceItemAsObject
             ( "gui/panels/LevelCompletePanel" ) as GameObject;
 		Transform rootCanvas = MainProcessLogic.GetMainInGameCanvas();
-		GameObject winPanel = (GameObject)Instantiate(prefab);
+		GameObject winPanel = Instantiate(prefab);
 		winPanel.transform.SetParent (rootCanvas);
 	}
 
@@ -190,14 +190,14 @@ public class MainInGameLogic : MonoBehaviour {
 		GameObject prefab 		=	ResourceManager.instance.GetResourceItemAsObject
             ( "gui/panels/deadpanel" ) as GameObject;
 		Transform rootCanvas  	= 	MainProcessLogic.GetMainInGameCanvas();
-		GameObject diePanel 	= 	(GameObject)Instantiate(prefab);
+		GameObject diePanel 	= 	Instantiate(prefab);
 		diePanel.transform.SetParent (rootCanvas);
-		RectTransform obr 		= 	diePanel.GetComponent<RectTransform>();
+		RectTransform panelRect 		= 	diePanel.GetComponent<RectTransform>();
 		
 		// Zero offsets stretch the panel to fill the canvas.
-		obr.anchoredPosition 	= 	Vector2.zero;
-		obr.offsetMin 			= 	Vector2.zero;
-		obr.offsetMax 			= 	Vector2.zero;
+		panelRect.anchoredPosition 	= 	Vector2.zero;
+		panelRect.offsetMin 			= 	Vector2.zero;
+		panelRect.offsetMax 			= 	Vector2.zero;
 		
 		InGameControls controls = 	new InGameControls();
 		controls.TurnGameControlls(false);
@@ -223,7 +223,6 @@ public class MainInGameLogic : MonoBehaviour {
 		}
 		
 		public WhatToDoAchievement[] GetTargetAchievements(){
-			var b = targetAchievements.Keys;
 			return targetAchievements.Keys.ToArray();
 		}
 		

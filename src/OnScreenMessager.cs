@@ -79,8 +79,7 @@ public class OnScreenMessager : MonoBehaviour {
 			}
 			if (infoBox != null) {
 				infoBox.SetActive (true);
-				Text tmpTxMsg = infoBox.GetComponentInChildren<Text> ();
-				tmpTxMsg.text = _message;
+				infoBox.GetComponentInChildren<Text> ().text = _message;
 						Debug.Log(infoBox.GetComponentInChildren<Text> ().font.ToString ());
 			}
 			duration = _duration;
