@@ -182,22 +182,22 @@ public class BriefingManager : MonoBehaviour, IInterstitialAdListener, INonSkipp
 	/// list holds 0 to 3 names.
 	/// </summary>
 	public void saveSelectedWeapons(){
-		WeaponObject sno = secondaryWeaponArray [secondaryWeaponSelected];
-		WeaponObject mno = mainWeaponArray [mainWeaponSelected];
-		WeaponObject spno = specialWeaponArray [specialWeaponSelected];
+		WeaponObject secondaryWeapon = secondaryWeaponArray [secondaryWeaponSelected];
+		WeaponObject mainWeapon = mainWeaponArray [mainWeaponSelected];
+		WeaponObject specialWeapon = specialWeaponArray [specialWeaponSelected];
 
 		gameData.selectedWeapons = new List<string> ();
 
-		if (sno.bought) {
-			gameData.selectedWeapons.Add (sno.weaponName);
+		if (secondaryWeapon.bought) {
+			gameData.selectedWeapons.Add (secondaryWeapon.weaponName);
 		}
 
-		if (mno.bought) {
-			gameData.selectedWeapons.Add (mno.weaponName);
+		if (mainWeapon.bought) {
+			gameData.selectedWeapons.Add (mainWeapon.weaponName);
 		}
 
-		if (spno.bought) {
-			gameData.selectedWeapons.Add (spno.weaponName);
+		if (specialWeapon.bought) {
+			gameData.selectedWeapons.Add (specialWeapon.weaponName);
 		}
 
 		saveData ();

@@ -262,12 +262,10 @@ public class MainMenuView : MonoBehaviour, IMainMenuView {
     }
 
     public void toggleSoundState(float value) {
-        int index = (int)value;
-        presenter.soundStateChanged(index);
+        presenter.soundStateChanged((int)value);
     }
     public void toggleMusicState(float value) {
-        int index = (int)value;
-        presenter.musicStateChanged(index);
+        presenter.musicStateChanged((int)value);
     }
 
     public void levelSelected(int index) {
@@ -292,14 +290,11 @@ public class MainMenuView : MonoBehaviour, IMainMenuView {
     }
 
     public void setQualityLevel(float value) {
-        var index = (int)value;
-        presenter.qualityChanged(index);
+        presenter.qualityChanged((int)value);
     }
 
     public void changeResolutionPressed(float value) {
-        var index = (int)value;
-        
-        presenter.resolutionChanged(index);
+        presenter.resolutionChanged((int)value);
     }
 
     public void setShadowsPressed() {
@@ -308,8 +303,7 @@ public class MainMenuView : MonoBehaviour, IMainMenuView {
     }
 
     public void setDifficultyPressed(float value) {
-        var index = (int)value;
-        presenter.difficultyChanged(index);
+        presenter.difficultyChanged((int)value);
     }
     public void setSensitivityPressed(float value) {
         presenter.sensitivityChanged(value);

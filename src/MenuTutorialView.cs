@@ -100,8 +100,7 @@ public class MenuTutorialView : MonoBehaviour
         // tutorial.
         if (TutorialTypeNumber < numberOfTutorialTypes && isTutorial == true) {
             TutorialTypeNumber += 1;
-            TutorialState state = (TutorialState)TutorialTypeNumber;
-            tutorialState = state;
+            tutorialState = (TutorialState)TutorialTypeNumber;
             stateChanged ();
         }
     }
@@ -116,8 +115,7 @@ public class MenuTutorialView : MonoBehaviour
         if (TutorialTypeNumber < numberOfTutorialTypes && ammoClicked == false && isTutorial == true) {
             ammoClicked = true;
             TutorialTypeNumber += 1;
-            TutorialState state = (TutorialState)TutorialTypeNumber;
-            tutorialState = state;
+            tutorialState = (TutorialState)TutorialTypeNumber;
             stateChanged ();
         }
 
@@ -134,8 +132,7 @@ public class MenuTutorialView : MonoBehaviour
         if (TutorialTypeNumber < numberOfTutorialTypes && gangClicked == false && isTutorial == true) {
             gangClicked = true;
             TutorialTypeNumber += 1;
-            TutorialState state = (TutorialState)TutorialTypeNumber;
-            tutorialState = state;
+            tutorialState = (TutorialState)TutorialTypeNumber;
             stateChanged ();
         }
     }
