@@ -179,8 +179,7 @@ public class BundleLoader : MonoBehaviour
 
     private bool DownloadInThisScene()
     {
-        bool res = true;
-        return res;
+        return true;
     }
 
     //скачивает игру или подгружает её из кэша
@@ -188,9 +187,9 @@ public class BundleLoader : MonoBehaviour
     {
         asyncOpWrapper = new AsyncOpWrapper();
 
-        List<string> list = new List<string>() { "EntryPoint","1st", "MainMenu" };
+        List<string> scenesInBuild = new List<string>() { "EntryPoint","1st", "MainMenu" };
 
-        if (list.Contains(sceneName) || !isAndroid)
+        if (scenesInBuild.Contains(sceneName) || !isAndroid)
         {
             AsyncOperation ao = SceneManager.LoadSceneAsync(sceneName);
             Service.Debug.Log("Loading from build " + sceneName, true);
@@ -260,10 +259,10 @@ public class BundleLoader : MonoBehaviour
 
             Service.Debug.Log("bundle download Complete", true);
             bundle = www.assetBundle;
-            string[] scenePath = bundle.GetAllScenePaths();
-            for (int i = 0;i< scenePath.Length;i++)
+            string[] scenePaths = bundle.GetAllScenePaths();
+            for (int i = 0;i< scenePaths.Length;i++)
             {
-                if(Path.GetFileNameWithoutExtension(scenePath[i]) == sceneName)
+                if(Path.GetFileNameWithoutExtension(scenePaths[i]) == sceneName)
                 {
                     Service.Debug.Log("Found" + sceneName);
                     AsyncOperation ao = SceneManager.LoadSceneAsync(sceneName);
@@ -317,8 +316,7 @@ public class BundleLoader : MonoBehaviour
                     }
                 }
                 while (!www.isDone);
-                string str = www.text;
-                int ver = Convert.ToInt32(str);
+                int ver = Convert.ToInt32(www.text);
                 Debug.Log("Version number is " + ver, true);
 
                 if (gd.bundleVersionNumber != ver)

@@ -19,17 +19,15 @@ public class Cube : MonoBehaviour
     void OnSceneLoadedBad(Scene _scene, LoadSceneMode _mode)
     {
         Debug.Log("=================>");
-        string str = string.Format("this pointer {0}\n This GO {1}", base.ToString(), this.gameObject.name);
-        Debug.Log(str);
+        Debug.Log(string.Format("this pointer {0}\n This GO {1}", base.ToString(), this.gameObject.name));
         Destroy(this.gameObject);
     }     
 
     void OnSceneLoaded(Scene _scene, LoadSceneMode _mode)
     {
         Debug.Log("=================>");
-       var comp = this.GetComponent<Cube>();
-        string str = string.Format("this pointer {0}\n This GO {1}", comp, this.gameObject.name);
-        Debug.Log(str);
+       var cube = this.GetComponent<Cube>();
+        Debug.Log(string.Format("this pointer {0}\n This GO {1}", cube, this.gameObject.name));
         // Unsubscribe before destroying so the static sceneLoaded event keeps no handler pointing
         // at a destroyed object.
         SceneManager.sceneLoaded -= OnSceneLoaded;

@@ -129,7 +129,7 @@ public class GameData
     {
         //have to set all the values to newgame states
         menuTutorialCompleted = false;
-        language = SetDefaultLocal();
+        language = GetDefaultLanguage();
         created = true;
         gameVolume = 1.0f;
         isMusicOff = true;
@@ -206,7 +206,7 @@ public class GameData
     /// </summary>
     public void DebugValueSet()
     {
-        language = SetDefaultLocal();
+        language = GetDefaultLanguage();
         created = true;
         gameVolume = 1.0f;
         isMusicOff = true;
@@ -439,7 +439,7 @@ public class GameData
     /// Returns "RU" for Russian, Ukrainian and Belarusian system languages, and "EN" for everything
     /// else.
     /// </summary>
-    private string SetDefaultLocal()
+    private string GetDefaultLanguage()
     {
         List<SystemLanguage> allowedLanguages = new List<SystemLanguage>
         {
@@ -448,8 +448,7 @@ public class GameData
             SystemLanguage.Belarusian
         };
 
-        SystemLanguage language = Application.systemLanguage;
-        if (allowedLanguages.Contains(language))
+        if (allowedLanguages.Contains(Application.systemLanguage))
         {
                 return "RU";
         }

@@ -57,7 +57,7 @@ public class GameMenuPresenter : MonoBehaviour, IGameMenuPresenter
     public void mainMenuPressed()
     {
         // Loads build index 0; MainProcessLogic lets time run again when that scene loads.
-        AsyncOperation async = SceneManager.LoadSceneAsync(0);
+        SceneManager.LoadSceneAsync(0);
     }
 
     public void backPressed()

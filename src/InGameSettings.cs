@@ -17,8 +17,7 @@ public class InGameSettings: MonoBehaviour {
 	private void OnDisable()
 	{
 		// Settings are written to disk when the panel closes, not on each slider move.
-		Service.GameDataFileWork saver = new Service.GameDataFileWork ();
-		saver.SaveGameData (MainProcessLogic.instance.postBox.gameData);
+		new Service.GameDataFileWork ().SaveGameData (MainProcessLogic.instance.postBox.gameData);
 	}
 
 
@@ -42,16 +41,12 @@ public class InGameSettings: MonoBehaviour {
 	public void OnMusicTogle (float value)
 	{
 		// Any nonzero slider value counts as on.
-		bool v = System.Convert.ToBoolean (value);
-
-		gameData.setMusicState (v);
+		gameData.setMusicState (System.Convert.ToBoolean (value));
 	}
 
 	public void OnSoundToggle (float value)
 	{
-		bool v = System.Convert.ToBoolean (value);
-
-		gameData.setSoundState (v);
+		gameData.setSoundState (System.Convert.ToBoolean (value));
 	}
 
 

@@ -25,12 +25,12 @@ public class OnlyBackFunction : MonoBehaviour {
 	{
 		if (Input.GetKeyDown (KeyCode.Escape)) {
 
-			Button b = GetComponent<Button> ();
+			Button button = GetComponent<Button> ();
 
 			// Only the last enabled button reacts to Escape, so a single press closes only the
 			// topmost panel.
 			if (buttonList.Count > 0 && buttonList [buttonList.Count - 1] == this) {
-				b.onClick.Invoke ();
+				button.onClick.Invoke ();
 			}
 		}
 	}

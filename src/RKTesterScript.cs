@@ -10,7 +10,7 @@ class TesterAction
     }
 
 
-    public void tram()
+    public void Run()
     {
         delayedAction();
     }
@@ -34,7 +34,7 @@ public class RKTesterScript : MonoBehaviour {
         string tststr = "Teststr";
         // Kept across scene loads so the function-key bindings work on every level.
         DontDestroyOnLoad(this.gameObject);
-	    // Each call to tram appends "Teststr" again, so the result grows by seven characters per
+	    // Each call to Run appends "Teststr" again, so the result grows by seven characters per
 	    // call.
 	    testerAction = new TesterAction(() =>
 	        {
@@ -99,7 +99,7 @@ public class RKTesterScript : MonoBehaviour {
                 NPCBodyCounter npcBody = EventManager.Instance.NpcBodyCounter;
                 GameData gameData = MainProcessLogic.instance.postBox.gameData;
                 IngameMoneyWeaponsData ingameMoneyData = MainInGameLogic.GetInstance().cachedGameData;
-                CharacterMain carMain = MainController.instance.GetPlayer().GetComponent<CharacterMain>();
+                CharacterMain characterMain = MainController.instance.GetPlayer().GetComponent<CharacterMain>();
 
             Debug.Log("Tester is Active");
         }

@@ -32,7 +32,7 @@ public class ScriptForDebug : MonoBehaviour {
         MSGR.Message(string.Format("Resolution is {0},{1}", resol2.width, resol2.height));
     }
 
-    static void ep()
+    static void LogQualityLevel()
     {
         MSGR.Message("New Q Level " + QualitySettings.GetQualityLevel().ToString());
     }

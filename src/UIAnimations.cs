@@ -32,11 +32,11 @@ public static class UIAnimations
     }
 
     //Unloads whole screen - AnimationEvents
-    public static void unloadScreen(GameObject screenToLoad)
+    public static void unloadScreen(GameObject screenToUnload)
     {
         // The screen is not activated or deactivated here. It must already be active for the
         // slide-out clip to run.
-        var an = screenToLoad.GetComponent<Animator>();
+        var an = screenToUnload.GetComponent<Animator>();
         an.Play("MainMenu_slide_out");
     }
 
@@ -49,9 +49,9 @@ public static class UIAnimations
     }
 
     //UNLOAD whole screen - AnimationEvents
-    public static void unloadScreen2(GameObject screenToLoad)
+    public static void unloadScreen2(GameObject screenToUnload)
     {
-        var an = screenToLoad.GetComponent<Animator>();
+        var an = screenToUnload.GetComponent<Animator>();
         an.Play("MainMenu_slide_out_settings");
     }
 
@@ -115,14 +115,14 @@ public static class UIAnimations
     {
         // Mathf.Lerp clamps t to 0..1, so t of 12 returns the end value. _Size is set straight to
         // 6 here and to 0 in objectBlurFadeOut.
-        var mr = obj.gameObject.GetComponent<Image>();
-        mr.material.SetFloat("_Size", Mathf.Lerp(0f, 6f, 12f));
+        var image = obj.gameObject.GetComponent<Image>();
+        image.material.SetFloat("_Size", Mathf.Lerp(0f, 6f, 12f));
     }
 
     public static void objectBlurFadeOut(GameObject obj)
     {
-        var mr = obj.gameObject.GetComponent<Image>();
-        mr.material.SetFloat("_Size", Mathf.Lerp(6f, 0f, 12f));
+        var image = obj.gameObject.GetComponent<Image>();
+        image.material.SetFloat("_Size", Mathf.Lerp(6f, 0f, 12f));
     }
 
     
